@@ -1,0 +1,121 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Base for arena pickups; subclasses supply the name used to register with GameManager and
+/// BonusGenerator, and the effect applied on pickup.
+/// </summary>
+public abstract class BonusAbstract : Photon.MonoBehaviour
+{
+	protected GameManager gameManager;
+
+	protected BonusGenerator bonusGenerator;
+
+	public GameObject message;
+
+	public GameObject shine;
+
+	public ParticleRings rings;
+
+	protected abstract string bonusName
+	{
+		get;
+	}
+
+	protected abstract string bonusActivationText
+	{
+		get;
+	}
+
+	private void Start()
+	{
+		GameObject gameObject = GameObject.Find("Code_game");
+		this.gameManager = gameObject.GetComponent<GameManager>();
+		this.bonusGenerator = gameObject.GetComponent<BonusGenerator>();
+		this.gameManager.addBonus(this.bonusName, base.gameObject);
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		FireControl component = other.transform.GetComponent<FireControl>();
+		if (component != null)
+		{
+			// Online, only the client owning the touching ship sends the RPC, so one pickup
+			// produces one activation for everyone.
+			if (!this.gameManager.isOfflineMode)
+			{
+				this.PhotonActivate(component);
+			}
+			else
+			{
+				this.OfflineActivate(other.gameObject);
+			}
+		}
+	}
+
+	private void PhotonActivate(FireControl target)
+	{
+		PhotonView photonView = target.photonView;
+		if (photonView.isMine)
+		{
+			this.photonView.RPC("SyncActivate", PhotonTargets.All, new object[]
+			{
+				photonView.viewID
+			});
+		}
+	}
+
+	private void OfflineActivate(GameObject go)
+	{
+		this.SwitchOffObject();
+		this.Action(go);
+		this.bonusGenerator.RespawnBonus(this.bonusName);
+		base.Invoke("DestroyObject", 2.5f);
+	}
+
+	/// <summary>
+	/// Runs on every client; only the master client respawns and destroys, so the bonus is replaced
+	/// once.
+	/// </summary>
+	[PunRPC]
+	public void SyncActivate(int viewID)
+	{
+		this.SwitchOffObject();
+		PhotonView photonView = PhotonView.Find(viewID);
+		this.Action(photonView.gameObject);
+		if (PhotonNetwork.isMasterClient)
+		{
+			this.bonusGenerator.RespawnBonus(this.bonusName);
+			// The delay leaves time for the activation message and sound before the networked
+			// object goes away.
+			base.Invoke("DestroyPhotonObject", 2.5f);
+		}
+	}
+
+	private void SwitchOffObject()
+	{
+		// Disabling the collider first stops a second trigger during the 2.5 s before destruction.
+		base.collider.enabled = false;
+		base.renderer.enabled = false;
+		this.shine.active = false;
+		this.rings.enabled = false;
+		this.gameManager.removeBonus(this.bonusName);
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.message, base.transform.position, Quaternion.identity) as GameObject;
+		gameObject.transform.GetChild(0).GetComponent<TextMesh>().text = this.bonusActivationText;
+	}
+
+	protected abstract void Action(GameObject go);
+
+	private void DestroyPhotonObject()
+	{
+		if (PhotonNetwork.isMasterClient)
+		{
+			PhotonNetwork.Destroy(base.photonView);
+		}
+	}
+
+	private void DestroyObject()
+	{
+		UnityEngine.Object.Destroy(base.gameObject);
+	}
+}

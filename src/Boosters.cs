@@ -1,0 +1,97 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Turns the engine particles and sound on and off; smoke follows only if startSmoke was called.
+/// </summary>
+public class Boosters : MonoBehaviour
+{
+	public GameObject boostersPrefab;
+
+	public GameObject boostersPos;
+
+	private bool instanBoostersExists;
+
+	private GameObject instanBoosters;
+
+	private bool smoke;
+
+	public AudioSource engineSound;
+
+	private ParticleEmitter[] childEmitters;
+
+	private ParticleEmitter smokeEmitter;
+
+	private void Start()
+	{
+		this.instanBoosters = (UnityEngine.Object.Instantiate(this.boostersPrefab, this.boostersPos.transform.position, this.boostersPos.transform.rotation) as GameObject);
+		this.instanBoosters.transform.parent = this.boostersPos.transform;
+		this.childEmitters = this.boostersPos.GetComponentsInChildren<ParticleEmitter>();
+		// Set true so the StopBoosters call below takes effect and starts engines off.
+		this.instanBoostersExists = true;
+		this.smoke = false;
+		this.smokeEmitter = this.instanBoosters.transform.FindChild("Smoke").particleEmitter;
+		this.StopBoosters();
+	}
+
+	[PunRPC]
+	public void StartBoosters()
+	{
+		// instanBoostersExists acts as the "running" flag, so repeated calls do not reset
+		// emitters.
+		if (!this.instanBoostersExists)
+		{
+			ParticleEmitter[] array = this.childEmitters;
+			for (int i = 0; i < array.Length; i++)
+			{
+				ParticleEmitter particleEmitter = array[i];
+				if (particleEmitter.name == "Smoke")
+				{
+					if (this.smoke)
+					{
+						particleEmitter.emit = true;
+					}
+				}
+				else
+				{
+					particleEmitter.emit = true;
+				}
+			}
+			this.instanBoostersExists = true;
+		}
+		this.engineSound.enabled = true;
+	}
+
+	[PunRPC]
+	public void StopBoosters()
+	{
+		if (this.instanBoostersExists)
+		{
+			ParticleEmitter[] array = this.childEmitters;
+			for (int i = 0; i < array.Length; i++)
+			{
+				ParticleEmitter particleEmitter = array[i];
+				particleEmitter.emit = false;
+			}
+			this.instanBoostersExists = false;
+		}
+		this.engineSound.enabled = false;
+	}
+
+	public void stopSmoke()
+	{
+		this.smoke = false;
+		this.smokeEmitter.emit = false;
+	}
+
+	public void startSmoke()
+	{
+		this.smoke = true;
+		// Smoke starts now only if the engine is running; otherwise it begins on the next
+		// StartBoosters.
+		if (this.instanBoostersExists)
+		{
+			this.smokeEmitter.emit = true;
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// One-time reload button: after one use the component disables itself.
+/// </summary>
+public class EnergyReloadPerk : MonoBehaviour
+{
+	private GUITexture button;
+
+	private FireControl fireControl;
+
+	private Color buttonColor;
+
+	private string key = "r";
+
+	private void Awake()
+	{
+		GameObject gameObject = GameObject.Find("EnergyReloadBtn");
+		if (gameObject != null)
+		{
+			this.button = gameObject.GetComponent<GUITexture>();
+			this.buttonColor = this.button.color;
+		}
+		this.fireControl = base.GetComponent<FireControl>();
+	}
+
+	private void OnEnable()
+	{
+		this.buttonColor.a = 0.4f;
+		this.button.color = this.buttonColor;
+	}
+
+	private void Update()
+	{
+		// Several touches in the same frame can each reach ReloadWeapon before the disable
+		// applies.
+		for (int i = 0; i < Input.touchCount; i++)
+		{
+			if (Input.GetTouch(i).phase == TouchPhase.Began && this.button.HitTest(Input.GetTouch(i).position))
+			{
+				this.buttonColor.a = 0.5f;
+				this.button.color = this.buttonColor;
+				this.ReloadWeapon();
+			}
+		}
+	}
+
+	private void ReloadWeapon()
+	{
+		this.fireControl.ReloadWeapon();
+		// Dims the button a frame later, after the pressed state has shown.
+		base.Invoke("SwitchOffButton", Time.deltaTime);
+		base.enabled = false;
+	}
+
+	private void SwitchOffButton()
+	{
+		this.buttonColor.a = 0.1f;
+		this.button.color = this.buttonColor;
+	}
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// Scales text offset and font size by screen height over 800; width is not used, so wide screens
+/// keep the same vertical proportion.
+/// </summary>
+public class GUITextResizer : MonoBehaviour {
+
+	// Base width/height.
+	public const float BASE_WIDTH = 1280f;
+	public const float BASE_HEIGHT = 800f;
+
+	// GUIText reference.
+	private GUIText _guiTextRef;
+
+	// 1 / BASE_HEIGHT.
+	private float _baseHeightInverted;
+	
+	// Original insets.
+	private float _originalPixelInsetX;
+	private float _originalPixelInsetY;
+	
+	// Called on awake.
+	private void Awake ()
+	{
+		_guiTextRef = GetComponent<GUIText>();
+	}
+	
+	// Called on start.
+	private void Start () 
+	{
+		// Get base height inverted.
+		_baseHeightInverted = (1f / BASE_HEIGHT);
+		
+		// Get original inset values.
+		_originalPixelInsetX = _guiTextRef.pixelOffset.x;
+		_originalPixelInsetY = _guiTextRef.pixelOffset.y;
+		
+		// Adjust pixel inset relative to current screen resolution.
+		float l_multiplied = Screen.height * _baseHeightInverted;
+		
+		_guiTextRef.pixelOffset = new Vector2
+		(
+			_originalPixelInsetX * l_multiplied,
+			_originalPixelInsetY * l_multiplied
+		);
+		
+		// The font size is rounded to whole points, so 14 on a 600-high screen becomes 10.5, which
+		// rounds to 10.
+		_guiTextRef.fontSize = Mathf.RoundToInt(_guiTextRef.fontSize * l_multiplied);
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Applies rigidbody settings from config to each ship.
+/// </summary>
+public class Ship : MonoBehaviour
+{
+	public PlayerProfile profile;
+
+	public GameObject spaceDustParticles;
+
+	private Transform itemTransform;
+
+	private Rigidbody itemRigidbody;
+
+	private void Awake()
+	{
+		this.itemTransform = base.transform;
+		this.itemRigidbody = base.rigidbody;
+		// Set in Awake so physics uses configured values before the first FixedUpdate.
+		this.itemRigidbody.mass = (float)RocketConfigParams.massVal;
+		this.itemRigidbody.drag = (float)RocketConfigParams.dragVal;
+		this.itemRigidbody.angularDrag = (float)RocketConfigParams.angularDragVal;
+	}
+
+	private void Start()
+	{
+	}
+}
