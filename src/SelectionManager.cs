@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Rocket.RocketImageLoader;
 
 /// <summary>
 /// Static carousel controller: one item group is shown at a time and idGroup decides which config

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rocket.RocketLocalizer;
 
 public class ShopManager : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Rocket.RocketCommon;
 
 public class StartBattleManager : MonoBehaviour {
 

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using Rocket.RocketCommon;
-using Rocket.RocketWebService;
-using Rocket.RocketImageLoader;
 
 public class TopListManager : MonoBehaviour {
     

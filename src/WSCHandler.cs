@@ -1,0 +1,1 @@
+public delegate void WSCHandler(bool result, string message, string data);
