@@ -31,7 +31,7 @@ public class IngameWindows : MonoBehaviour {
 			bool rooomOpened = false;
 			// The prompt is shown only while at least one open room is listed; otherwise the flag
 			// is cleared so it does not linger.
-			foreach (Room ri in PhotonNetwork.GetRoomList()) {
+			foreach (RoomInfo ri in PhotonNetwork.GetRoomList()) {
 				if (ri.open) {
 					rooomOpened = true;
 					RenderWindowStartMultiplayer();

@@ -74,11 +74,8 @@ public static class FB
 		Answer(callback, Json(new Dictionary<string, object> { { "id", userId + "_" + (++posts) } }), null);
 	}
 
-	internal static void ResetState()
-	{
-		initialized = false;
-		userId = "";
-	}
+	// the SDK stays initialized, as the game's own flag says it is
+	internal static void ResetState() { userId = ""; }
 
 	static bool Posting(FacebookDelegate callback)
 	{

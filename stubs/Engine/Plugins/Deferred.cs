@@ -31,7 +31,7 @@ namespace UnityEngine
 			}
 		}
 
-		// Tests: forgets pending answers and the state of PUN and Facebook.
+		// Tests: forgets pending answers, the PUN state and the Facebook login.
 		internal static void Reset()
 		{
 			queue.Clear();

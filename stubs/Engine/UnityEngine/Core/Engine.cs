@@ -97,6 +97,7 @@ public static class Engine {
 		Application.log = null;
 		PlayerPrefs.Unload();
 		Screen.Reset();
+		Deferred.Reset();
 	}
 
 	public static void Broadcast(string message, params object[] args) {
