@@ -98,6 +98,7 @@ public static class Engine {
 		PlayerPrefs.Unload();
 		Screen.Reset();
 		Deferred.Reset();
+		GUIRecorder.Reset();
 	}
 
 	public static void Broadcast(string message, params object[] args) {

@@ -17,6 +17,7 @@ public static class GUIRecorder {
 
 	internal static void BeginFrame() { pass = new List<string>(); }
 	internal static void EndFrame() { lines = pass; }
+	internal static void Reset() { lines = new List<string>(); clickPending = false; }
 
 	// Printed text of a control: its text, or the name of the image it shows when it has no text.
 	internal static string Text(string text, Texture image) {

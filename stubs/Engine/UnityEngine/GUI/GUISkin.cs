@@ -13,7 +13,7 @@ public class GUISkin {
 	// The style itself (not a copy), found by name ignoring case; an unknown name gives a blank style.
 	public GUIStyle GetStyle(string styleName) {
 		foreach (GUIStyle s in new[] { box, button, label, window, textField })
-			if (string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
+			if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 		foreach (GUIStyle s in customStyles)
 			if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 		return new GUIStyle { name = styleName };
