@@ -272,9 +272,63 @@ public class NetworkController : Photon.MonoBehaviour
 		throw new System.NotImplementedException("issue 9");
 	}
 	
+	/// <summary>
+	/// Buys the item shown in the hangar for coins; the server checks the price and the balance.
+	/// </summary>
 	public void Buy()
 	{
-		throw new System.NotImplementedException("issue 7");
+		dispatcher.wscHandler = BuyCallback;
+		StartCoroutine(WSController.Instance.SavePurchasedItem(dispatcher, PlayerController.myProfile.name, PlayerController.securityCode, SelectionManager.selectedItemVal.idVal, SelectionManager.selectedItemVal.priceVal));
+	}
+	
+	private void BuyCallback(bool result, string message, string data)
+	{
+		if (result)
+		{
+			PlayerController.myProfile.addPurchase(SelectionManager.selectedItemVal.idVal);
+			PlayerController.myProfile.coinsVal = PlayerController.myProfile.coinsVal - SelectionManager.selectedItemVal.priceVal;
+			SelectionManager.RefreshMenu();
+		}
+		else
+		{
+			MenuManager.ShowInfoWindow(MenuGUI.coinsBigIcoVal, "BUY", message);
+		}
+	}
+	
+	/// <summary>
+	/// The billing screen takes the focus; when it gives it back, the purchases and the balance are
+	/// read again from the server.
+	/// </summary>
+	private void OnApplicationFocus(bool focus)
+	{
+		if (focus && updatePurchasesOnApplicationFocus)
+		{
+			updatePurchasesOnApplicationFocus = false;
+			Dispatcher syncDispatcher = new Dispatcher();
+			syncDispatcher.wscHandler = PurchasesCallback;
+			StartCoroutine(WSController.Instance.GetPlayerGameProfile(syncDispatcher, PlayerController.myProfile.name));
+		}
+	}
+	
+	private void PurchasesCallback(bool result, string message, string xmlData)
+	{
+		// Back from the loading screen and out of the shop, which is never a back target.
+		MenuManager.GoToBack();
+		MenuManager.GoToBack();
+		if (result)
+		{
+			string purchased = RocketCommonUtils.getContentOfTag(xmlData, "purchaseditems");
+			if (purchased != "no_purchased_items")
+			{
+				PlayerController.myProfile.syncPurchases(purchased);
+			}
+			PlayerController.myProfile.coinsVal = System.Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "coins"));
+			MenuManager.GoToMenu(24);
+		}
+		else
+		{
+			MenuManager.ShowInfoWindow(MenuGUI.coinsBigIcoVal, "Purchases", message);
+		}
 	}
 	
 	public void stopAliens(int waveNum)
