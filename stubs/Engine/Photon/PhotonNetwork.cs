@@ -13,7 +13,7 @@ public static class PhotonNetwork
 	static Room current;                    // the local player's room
 	static bool isConnected, connecting, busy;
 	static RoomInfo[] roomList = new RoomInfo[0];
-	static int lastViewNumber;
+	static int lastViewNumber, lobbyVisit;
 	static readonly Dictionary<int, PhotonView> views = new Dictionary<int, PhotonView>();
 	static readonly HashSet<PhotonView> spawned = new HashSet<PhotonView>(ReferenceEqualityComparer.Instance);
 	internal static CloudRegionCode region = CloudRegionCode.none;
@@ -262,9 +262,23 @@ public static class PhotonNetwork
 
 	static void JoinLobby()
 	{
-		roomList = peerRoom != null && peerRoom.visible ? new[] { peerRoom.Listed() } : new RoomInfo[0];
+		ListRooms();
 		Engine.Broadcast("OnJoinedLobby");
 		Engine.Broadcast("OnReceivedRoomListUpdate");
+		RefreshLobby(++lobbyVisit);
+	}
+
+	static void ListRooms() { roomList = peerRoom != null && peerRoom.visible ? new[] { peerRoom.Listed() } : new RoomInfo[0]; }
+
+	// The lobby sends its room list again every few seconds while the player stays in it.
+	static void RefreshLobby(int visit)
+	{
+		Deferred.Run(5, () => {
+			if (visit != lobbyVisit || !isConnected || current != null) return;
+			ListRooms();
+			Engine.Broadcast("OnReceivedRoomListUpdate");
+			RefreshLobby(visit);
+		});
 	}
 
 	static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, object[] data, PhotonPlayer owner)

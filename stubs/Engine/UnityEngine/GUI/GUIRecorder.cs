@@ -17,6 +17,11 @@ public static class GUIRecorder {
 
 	internal static void BeginFrame() { pass = new List<string>(); }
 	internal static void EndFrame() { lines = pass; }
+	static bool Exact(string line) {
+		return (line.StartsWith("button: ") || line.StartsWith("toggle: ")) && line.EndsWith(" " + clickText, StringComparison.OrdinalIgnoreCase)
+			&& line.Length - clickText.Length == (line.StartsWith("button: ") ? 8 : 12);
+	}
+
 	internal static void Reset() { lines = new List<string>(); clickPending = false; }
 
 	// Printed text of a control: its text, or the name of the image it shows when it has no text.
@@ -31,6 +36,8 @@ public static class GUIRecorder {
 		shown ??= text;
 		pass.Add(shown.Length > 0 ? kind + ": " + shown : kind + ":");
 		if (!clickable || !clickPending || text.IndexOf(clickText, StringComparison.OrdinalIgnoreCase) < 0) return false;
+		// a button or toggle of exactly that text, drawn in the last pass, is taken before one that only contains it
+		if (!text.Equals(clickText, StringComparison.OrdinalIgnoreCase) && lines.Exists(Exact)) return false;
 		clickPending = false;
 		return true;
 	}
