@@ -227,7 +227,10 @@ public class AliensWaves : MonoBehaviour {
 	public void ManualRestartLevel() {
 		GameObject[] alienObjs = GameObject.FindGameObjectsWithTag("Alien");
 		foreach (GameObject alienObj in alienObjs) {
-			gameManager.removeAlien(alienObj.GetComponent<Alien>().idVal);
+			// An alien that ran away has already left the radar and only waits to be destroyed.
+			if (gameManager.aliensVal.ContainsKey(alienObj.GetComponent<Alien>().idVal)) {
+				gameManager.removeAlien(alienObj.GetComponent<Alien>().idVal);
+			}
 			Destroy(alienObj);
 		}
 		if (this.playerGO == null) {

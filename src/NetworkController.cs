@@ -331,9 +331,18 @@ public class NetworkController : Photon.MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Starts the training at the wave chosen on list 13, in the arena chosen on 31 (its level is kept
+	/// in expectedCustomRoomProperties); the scene is built again because endGame destroyed it.
+	/// </summary>
 	public void stopAliens(int waveNum)
 	{
-		throw new System.NotImplementedException("issue 8");
+		EnableScript enableScript = GetComponent<EnableScript>();
+		enableScript.gameWithAIFlag = false;
+		enableScript.initScene((string)expectedCustomRoomProperties["level"]);
+		enableScript.aliensWaves.waveNum = waveNum;
+		enableScript.OfflineStartGame();
+		enableScript.aliensWaves.enabled = true;
 	}
 	
 	public void stopAliensAI()

@@ -377,6 +377,7 @@ public class ShipNetwork : Photon.MonoBehaviour
         {
             cameraControl.enabled = true;
             shipControl.enabled = true;
+            shipControl.StartCoroutine("UnlockShip", RocketConfigParams.spawnDelayVal);
             if (PlayerController.myProfile.shield)
             {
                 shieldUpgrade.enabled = true;
