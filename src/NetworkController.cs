@@ -287,6 +287,15 @@ public class NetworkController : Photon.MonoBehaviour
 		{
 			PlayerController.myProfile.addPurchase(SelectionManager.selectedItemVal.idVal);
 			PlayerController.myProfile.coinsVal = PlayerController.myProfile.coinsVal - SelectionManager.selectedItemVal.priceVal;
+			// A bought perk works from the next battle on, as PlayerProfile.Init would set it.
+			if (SelectionManager.selectedItemVal.idVal == RocketConfigParams.perksVal[0].idVal)
+			{
+				PlayerController.myProfile.shield = true;
+			}
+			else if (SelectionManager.selectedItemVal.idVal == RocketConfigParams.perksVal[1].idVal)
+			{
+				PlayerController.myProfile.energyReloaderVal = true;
+			}
 			SelectionManager.RefreshMenu();
 		}
 		else

@@ -81,6 +81,9 @@ public class PlayerProfile
 		get {
 			return energyReloader;
 		}
+		set {
+			energyReloader = value;
+		}
 	}
 	
 	public int experiencePointsVal

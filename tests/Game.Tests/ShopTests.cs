@@ -52,6 +52,16 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void BoughtPerkWorksInTheNextBattle()
+	{
+		using GameSession game = new GameSession();
+		game.Login("ace");
+		game.Run("click HANGAR\nclick PERKS\nclick BUY (200\nclick BUY\nuntil PERKS 5\nkey escape");
+		game.Run("click TRAINING MODE\nclick Square\nclick Next\nclick OK\nclick Wave 1\nwait 3");
+		Assert.DoesNotContain("not seen", game.Run("touch ShieldBtn"));
+	}
+
+	[Fact]
 	public void TooFewCoinsOfferTheShopAndTheServerRefusalIsShown()
 	{
 		using GameSession game = new GameSession();
