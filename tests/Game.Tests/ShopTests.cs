@@ -56,9 +56,9 @@ public class ShopTests
 	{
 		using GameSession game = new GameSession();
 		game.Login("ace");
-		game.Run("click HANGAR\nclick PERKS\nclick BUY (200\nclick BUY\nuntil PERKS 5\nkey escape");
-		game.Run("click TRAINING MODE\nclick Square\nclick Next\nclick OK\nclick Wave 1\nwait 3");
-		Assert.DoesNotContain("not seen", game.Run("touch ShieldBtn"));
+		game.Run("click HANGAR\nclick PERKS\nclick BUY (200\nclick BUY\nuntil 0 COINS 5\nkey escape\nkey escape");
+		game.Run("click TRAINING MODE\nclick Square\nclick Next\nclick OK\nclick Wave 1\nwait 3\ntouch ShieldBtn");
+		Assert.Equal(0, game.Console.ExitCode);
 	}
 
 	[Fact]
