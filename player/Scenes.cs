@@ -68,6 +68,7 @@ public static class Scenes {
 		// "Code_enabler": switches between menu and battle, and the session controller beside it
 		var enabler = Obj("Code_enabler");
 		var enableScript = enabler.AddComponent<EnableScript>();
+		enabler.AddComponent<PhotonView>();	// StartOnlineGame's RPC
 		var network = enabler.AddComponent<NetworkController>();
 		network.banner = enabler.AddComponent<GoogleAds>();
 		enabler.AddComponent<ScreenManager>();

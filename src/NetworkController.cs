@@ -21,10 +21,12 @@ public class NetworkController : Photon.MonoBehaviour
 	public bool updatePurchasesOnApplicationFocus;
 	
 	private Dispatcher dispatcher = new Dispatcher();
+	private EnableScript enableScript;
 	
 	private void Awake()
 	{
 		FacebookController.networkController = this;
+		enableScript = GetComponent<EnableScript>();
 	}
 	
 	private void Start()
@@ -184,6 +186,7 @@ public class NetworkController : Photon.MonoBehaviour
 		if (result && PlayerController.myProfile.Init(xmlData))
 		{
 			PlayerController.isAuth = true;
+			PhotonNetwork.playerName = PlayerController.myProfile.name;
 			GCM.Initialize(PlayerController.myProfile.name, PlayerController.myProfile.email, new WSInvoker().urlVal);
 			GCM.Register();
 			ShowStartMenu(string.Empty);
@@ -262,14 +265,87 @@ public class NetworkController : Photon.MonoBehaviour
 		connectFailed = true;
 	}
 	
+	/// <summary>
+	/// Any open battle of any arena; when there is none, OnPhotonRandomJoinFailed offers to create one.
+	/// </summary>
 	public static void JoinRandomRoom()
 	{
-		throw new System.NotImplementedException("issue 9");
+		ExitGames.Client.Photon.Hashtable roomProperties = new ExitGames.Client.Photon.Hashtable();
+		roomProperties.Add("type", "all");
+		expectedCustomRoomProperties = roomProperties;
+		PhotonNetwork.JoinRandomRoom(expectedCustomRoomProperties, RocketConfigParams.maxNumPlayersInGameVal);
 	}
 	
+	/// <summary>
+	/// A new battle on the arena level; "type" and "level" are listed in the lobby so that random
+	/// joins find it.
+	/// </summary>
 	public static void CreateRoom(string level)
 	{
-		throw new System.NotImplementedException("issue 9");
+		ExitGames.Client.Photon.Hashtable roomProperties = new ExitGames.Client.Photon.Hashtable();
+		roomProperties.Add("type", "all");
+		roomProperties.Add("level", level);
+		expectedCustomRoomProperties = roomProperties;
+		PhotonNetwork.CreateRoom(null, true, true, RocketConfigParams.maxNumPlayersInGameVal, roomProperties, new string[] {"type", "level"});
+	}
+	
+	private void OnPhotonRandomJoinFailed(object[] codeAndMsg)
+	{
+		MenuManager.GoToMenu(31);
+	}
+	
+	private void OnPhotonCreateRoomFailed(object[] codeAndMsg)
+	{
+		MenuManager.GoToMenu(31);
+	}
+	
+	/// <summary>
+	/// The waiting room; bots are offered after a while alone, and players already waiting start the
+	/// countdown at once.
+	/// </summary>
+	private void OnJoinedRoom()
+	{
+		MenuManager.GoToMenu(MENU_STATUSES.battleWaitingRoom);
+		StartCoroutine(MenuManager.startBattleManagerVal.StartWithAI());
+		if (PhotonNetwork.room.playerCount > 1)
+		{
+			MenuManager.startBattleManagerVal.StartCountdown();
+		}
+	}
+	
+	private void OnPhotonPlayerConnected(PhotonPlayer player)
+	{
+		if (MenuManager.menuStatusVal == MENU_STATUSES.battleWaitingRoom)
+		{
+			MenuManager.startBattleManagerVal.StartCountdown();
+		}
+	}
+	
+	private void OnPhotonPlayerDisconnected(PhotonPlayer player)
+	{
+		if (MenuManager.menuStatusVal == MENU_STATUSES.battleWaitingRoom && PhotonNetwork.room.playerCount == 1)
+		{
+			MenuManager.startBattleManagerVal.StopCountdown();
+		}
+	}
+	
+	/// <summary>
+	/// During training an open battle in the lobby is offered, unless the player turned the offer off.
+	/// </summary>
+	private void OnReceivedRoomListUpdate()
+	{
+		IngameWindows ingameWindows = enableScript.gameManager.ingameWindows;
+		if (enableScript.battleStarted && enableScript.gameManager.isOfflineMode && !ingameWindows.SMWindowLock)
+		{
+			foreach (RoomInfo room in PhotonNetwork.GetRoomList())
+			{
+				if (room.open)
+				{
+					ingameWindows.startMultiplayerWindow = true;
+					ingameWindows.enabled = true;
+				}
+			}
+		}
 	}
 	
 	/// <summary>
@@ -346,7 +422,6 @@ public class NetworkController : Photon.MonoBehaviour
 	/// </summary>
 	public void stopAliens(int waveNum)
 	{
-		EnableScript enableScript = GetComponent<EnableScript>();
 		enableScript.gameWithAIFlag = false;
 		enableScript.initScene((string)expectedCustomRoomProperties["level"]);
 		enableScript.aliensWaves.waveNum = waveNum;
@@ -354,18 +429,48 @@ public class NetworkController : Photon.MonoBehaviour
 		enableScript.aliensWaves.enabled = true;
 	}
 	
+	/// <summary>
+	/// The bots fight offline on the arena of the room, which is left so that nobody waits in it.
+	/// </summary>
 	public void stopAliensAI()
 	{
-		throw new System.NotImplementedException("issue 9");
+		string level = (string)PhotonNetwork.room.customProperties["level"];
+		expectedCustomRoomProperties["level"] = level;
+		PhotonNetwork.LeaveRoom();
+		enableScript.gameWithAIFlag = true;
+		enableScript.initScene(level);
+		enableScript.OfflineStartGame();
+		aiGame.enabled = true;
 	}
 	
+	/// <summary>
+	/// The master client starts the battle for everyone in the room; nobody joins it afterwards.
+	/// </summary>
 	public void StartOnlineGame()
 	{
-		throw new System.NotImplementedException("issue 9");
+		PhotonNetwork.room.open = false;
+		photonView.RPC("SyncStartGame", PhotonTargets.All);
+	}
+	
+	[PunRPC]
+	private void SyncStartGame()
+	{
+		enableScript.initScene((string)PhotonNetwork.room.customProperties["level"]);
+		enableScript.startGame();
 	}
 	
 	public void LoadBots()
 	{
-		throw new System.NotImplementedException("issue 9");
+		Dispatcher botsDispatcher = new Dispatcher();
+		botsDispatcher.wscHandler = BotsLoaded;
+		StartCoroutine(WSController.Instance.Bots(botsDispatcher));
+	}
+	
+	private void BotsLoaded(bool result, string message, string xml)
+	{
+		if (result)
+		{
+			AIGenerator.SetFromXML(xml);
+		}
 	}
 }
