@@ -197,6 +197,7 @@ public static class PhotonNetwork
 		roomList = new RoomInfo[0];
 		views.Clear();
 		spawned.Clear();
+		lastViewNumber = 0;
 		region = CloudRegionCode.none;
 		local.name = "";
 	}
