@@ -67,8 +67,16 @@ public class WWW : IDisposable {
 	public string error => done ? message : null;
 	public byte[] bytes => done ? body : new byte[0];
 	public string text => done ? Encoding.UTF8.GetString(body) : "";
-	// A blank texture named after the file name of the URL.
-	public Texture2D texture => tex ??= new Texture2D(8, 8) { name = FileName() };
+	// A blank texture of the size a PNG's header gives (8 x 8 for other bytes), named after the file name of the URL.
+	public Texture2D texture {
+		get {
+			byte[] b = bytes;
+			bool png = b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
+			return tex ??= new Texture2D(png ? Int(b, 16) : 8, png ? Int(b, 20) : 8) { name = FileName() };
+		}
+	}
+
+	static int Int(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
 
 	string FileName() {
 		try { return Uri.UnescapeDataString(new Uri(url).Segments.Last()); } catch (Exception) { return url; }
