@@ -36,8 +36,16 @@ sealed class GameSession : IDisposable
 
 	public void StartServer() => Server = GameServer.GameServerHost.Start("http://127.0.0.1:" + Port);
 
-	// Another run of the player, as a second ./start: the scripts' statics start over as in a new process.
+	// Another run of the player, as a second ./start.
 	public void Restart()
+	{
+		ResetStatics();
+		Console = new PlayerConsole();
+		Console.Start();
+	}
+
+	// The scripts' statics start over as in a new process.
+	public static void ResetStatics()
 	{
 		foreach (Type t in typeof(MenuManager).Assembly.GetTypes())
 		{
@@ -50,8 +58,6 @@ sealed class GameSession : IDisposable
 			if (t.TypeInitializer != null)
 				unsafe { ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
 		}
-		Console = new PlayerConsole();
-		Console.Start();
 	}
 
 	public string Run(string commands) => Console.Run(commands);

@@ -64,6 +64,7 @@ public class RulesTests
 	[Fact]
 	public void BackLeadsToThePreviousScreenAndSkipsLoading()
 	{
+		GameSession.ResetStatics();
 		Engine.Reset();
 		Engine.RegisterScene(90, () => {
 			GameObject code = new GameObject("Code_enabler");
