@@ -18,8 +18,8 @@ public static class GUIRecorder {
 	internal static void BeginFrame() { pass = new List<string>(); }
 	internal static void EndFrame() { lines = pass; }
 	static bool Exact(string line) {
-		return (line.StartsWith("button: ") || line.StartsWith("toggle: ")) && line.EndsWith(" " + clickText, StringComparison.OrdinalIgnoreCase)
-			&& line.Length - clickText.Length == (line.StartsWith("button: ") ? 8 : 12);
+		string shown = line.StartsWith("button: ") ? line.Substring(8) : line.StartsWith("toggle: ") ? line.Substring(12) : null;
+		return string.Equals(shown, clickText, StringComparison.OrdinalIgnoreCase);
 	}
 
 	internal static void Reset() { lines = new List<string>(); clickPending = false; }
