@@ -75,6 +75,7 @@ public class NetworkController : Photon.MonoBehaviour
 		{
 			PlayerController.myProfile.name = PlayerPrefs.GetString("playerName");
 			PlayerController.securityCode = PlayerPrefs.GetString("securityCode");
+			PlayerController.myProfile.email = AndroidAccount.accountNameVal;
 			dispatcher.wscHandler = SecCodeAuthCallback;
 			StartCoroutine(WSController.Instance.AuthenticatePlayerBySecCode(dispatcher, PlayerController.myProfile.name));
 		}

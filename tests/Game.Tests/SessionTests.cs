@@ -75,6 +75,7 @@ public class SessionTests
 		string again = game.Run("until EXIT 10");
 		Assert.DoesNotContain("Welcome to", again);
 		Assert.Contains("button: START BATTLE", again);
+		Assert.Contains("> gcm initialize: ACE / pilot@example.com / ", again);
 		game.Store.Players["ACE"].Code = "another-device";
 		game.Restart();
 		Assert.Contains("You'r logged in from another device", game.Run("until Login 10"));
