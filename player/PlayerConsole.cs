@@ -139,14 +139,24 @@ public class PlayerConsole {
 		}
 	}
 
-	// The controls of the last frame, then the texts shown on screen.
-	static List<string> Lines() {
+	// The controls of the last frame, the texts shown on screen, then (when printed) the GUITextures
+	// (radar blips, bars, touch buttons) with their pixel rectangles.
+	static List<string> Lines(bool textures = false) {
 		var lines = new List<string>(GUIRecorder.lines);
-		foreach (var go in Engine.SceneObjects().Where(g => g.activeInHierarchy)) {
+		var shown = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToList();
+		foreach (var go in shown) {
 			var g = go.GetComponent<GUIText>();
 			string text = g != null ? (g.enabled ? g.text : null) : go.GetComponent<TextMesh>()?.text;
 			text = string.Join(" / ", (text ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0));
 			if (text.Length > 0) lines.Add("text: " + text);
+		}
+		if (!textures) return lines;	// `until` looks at controls and texts only
+		foreach (var go in shown) {
+			var t = go.GetComponent<GUITexture>();
+			if (t == null || !t.enabled) continue;
+			Rect r = t.pixelInset;
+			lines.Add(string.Format(CultureInfo.InvariantCulture, "texture: {0} {1},{2} {3}x{4}", go.name,
+				(int)Math.Round(r.x), (int)Math.Round(r.y), (int)Math.Round(r.width), (int)Math.Round(r.height)));
 		}
 		return lines;
 	}
@@ -158,7 +168,7 @@ public class PlayerConsole {
 	// Prints the screen and the event lines since the last print.
 	string Show() {
 		var sb = new StringBuilder();
-		foreach (var l in Lines()) sb.Append(l).Append('\n');
+		foreach (var l in Lines(true)) sb.Append(l).Append('\n');
 		foreach (var e in events) sb.Append("> ").Append(e).Append('\n');
 		events.Clear();
 		return sb.ToString();
