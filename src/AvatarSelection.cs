@@ -75,7 +75,7 @@ public class AvatarSelection : MonoBehaviour
         this.previewModel.renderer.material.shader = Shader.Find("Transparent/Diffuse");
       // Stored avatar ids are list index plus 501, matching the save on OK. If no entry matches,
       // currentNum keeps its earlier value.
-      if ((int) prefabs.Key == PlayerController.myProfile.avatarId - 501)
+      if (num == PlayerController.myProfile.avatarId - 501)
         this.currentNum = num;
       ++num;
     }
@@ -126,9 +126,10 @@ public class AvatarSelection : MonoBehaviour
     if (!this.drop)
     {
       this.prevNum = this.currentNum;
-      // The row sits at x = -20 × index, so index = |round(x / 20)|. For example, x = -47 gives
-      // round(-2.35) = -2, so index 2, which eases to x = -40.
-      this.currentNum = (int) Mathf.Abs(Mathf.Round(this.itemsGroup.transform.position.x / 20f));
+      // The row sits at x = -20 × index, so index = -round(x / 20). For example, x = -47 gives
+      // round(-2.35) = -2, so index 2, which eases to x = -40; a row dragged right of the first
+      // avatar gives a negative index.
+      this.currentNum = (int) -Mathf.Round(this.itemsGroup.transform.position.x / 20f);
       this.newPos = this.previewPosition - new Vector3((float) (20 * this.currentNum), 0.0f, 0.0f);
       if (this.currentNum < 0)
       {

@@ -44,7 +44,8 @@ public class GunSelection : MonoBehaviour
     int num = 0;
     foreach (DictionaryEntry prefabs in this.prefabsList)
     {
-      GameObject original = (GameObject) prefabs.Value;
+      // The Hashtable enumerates in no fixed order, so slot num takes the gun of key num.
+      GameObject original = (GameObject) this.prefabsList[(object) num];
       this.previewModel = UnityEngine.Object.Instantiate((UnityEngine.Object) original, this.previewPosition + new Vector3((float) (20 * num), 0.0f, 0.0f), this.previewRotation) as GameObject;
       this.previewModel.transform.parent = this.itemsGroup.transform;
       // A weapon unlocks by rank or by purchase. Either one removes the dimming.
@@ -52,7 +53,7 @@ public class GunSelection : MonoBehaviour
         this.previewModel.renderer.material.shader = Shader.Find("Transparent/Diffuse");
       // Stored gun ids are list index plus 201, matching the save on OK. If none match, currentNum
       // keeps its earlier value.
-      if ((int) prefabs.Key == PlayerController.myProfile.gunId - 201)
+      if (num == PlayerController.myProfile.gunId - 201)
         this.currentNum = num;
       ++num;
     }
@@ -86,9 +87,9 @@ public class GunSelection : MonoBehaviour
     if (!this.drop)
     {
       this.prevNum = this.currentNum;
-      // The row sits at x = -20 × index, so index = |round(x / 20)|. For example, x = -47 gives
+      // The row sits at x = -20 × index, so index = -round(x / 20). For example, x = -47 gives
       // index 2, which eases to x = -40.
-      this.currentNum = (int) Mathf.Abs(Mathf.Round(this.itemsGroup.transform.position.x / 20f));
+      this.currentNum = (int) -Mathf.Round(this.itemsGroup.transform.position.x / 20f);
       this.newPos = this.previewPosition - new Vector3((float) (20 * this.currentNum), 0.0f, 0.0f);
       if (this.currentNum < 0)
       {

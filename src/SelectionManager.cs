@@ -319,9 +319,9 @@ public class SelectionManager : MonoBehaviour {
         if(!drop) {
             //get selected model number
             prevNum = currentNum;
-            // Abs means a drag past slot 0 to the right still maps to a positive slot, e.g. x =
-            // +30 gives slot 2, not a clamp to 0.
-            currentNum = (int)Mathf.Abs(Mathf.Round(itemsGroupTransform.position.x/20));
+            // The row sits at x = -20 × slot; a drag past slot 0 to the right, e.g. x = +30, clamps
+            // to slot 0.
+            currentNum = (int)Mathf.Max(0, -Mathf.Round(itemsGroupTransform.position.x/20));
             // Past the last slot it eases back to the end and keeps the previous selection rather
             // than indexing out of range.
             if(currentNum > prefabsList.Length - 1) {

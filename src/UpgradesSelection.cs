@@ -55,7 +55,8 @@ public class UpgradesSelection : MonoBehaviour {
 		itemsGroup.transform.position=previewPosition;
 		int i=0;
 		foreach (DictionaryEntry item in prefabsList) {
-			GameObject gameItem=(GameObject)item.Value;
+			// The Hashtable enumerates in no fixed order, so slot i takes the item of key i.
+			GameObject gameItem=(GameObject)prefabsList[i];
 			previewModel=Instantiate(gameItem,previewPosition+new Vector3(20*i,0,0),previewRotation) as GameObject;
 			previewModel.transform.parent=itemsGroup.transform;
 			i++;
@@ -96,7 +97,7 @@ public class UpgradesSelection : MonoBehaviour {
 		if (!drop) {
 			prevNum=currentNum;
 			// Picks the nearest slot, e.g. an x of -43 gives -2.15, which rounds to slot 2.
-			currentNum=(int)Mathf.Abs(Mathf.Round(itemsGroup.transform.position.x/20));
+			currentNum=(int)-Mathf.Round(itemsGroup.transform.position.x/20);
 			newPos=previewPosition-new Vector3(20*currentNum,0,0);
 			if ( currentNum<0 ) {	
 				itemsGroup.transform.position = Vector3.Lerp (itemsGroup.transform.position,previewPosition,Time.deltaTime*10);
