@@ -66,6 +66,10 @@ public class AwardsGUI : MonoBehaviour {
 		scrollPosition0 = GUIDrag.BeginScrollView(scrollViewRect, scrollPosition0, scrollRect);
 		for (int i=0; i<AwardsManager.listVal.Length; i++)
 		{
+			// A slot whose award tag was missing stays null and leaves its row empty.
+			if(AwardsManager.listVal[i]==null){
+				continue;
+			}
 			GUI.Box(new Rect(20, i*rowHeight, ScreenManager.width-40, rowHeight), string.Empty);
 			GUILayout.BeginArea(new Rect(20, i*rowHeight, ScreenManager.width-40, rowHeight));			
 			GUILayout.BeginHorizontal();

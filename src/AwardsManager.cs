@@ -24,8 +24,8 @@ public class AwardsManager : MonoBehaviour {
 	
 	private static void Loaded(bool result, string message, string xml){		
 		title=PlayerController.myProfile.name;
-		// achievementsCount keeps its previous value when the profile has no achievements, since
-		// it is static and not reset here.
+		// A profile without achievements counts none.
+		achievementsCount=0;
 		if(PlayerController.myProfile.achievementsVal!=null){
 			achievementsCount=PlayerController.myProfile.achievementsVal.Length;
 		}		
@@ -36,6 +36,7 @@ public class AwardsManager : MonoBehaviour {
 		}else{
 			list = new AwardItem[achievementsCount];
 			InitAchievements(0);
+			AwardsGUI.InitLoaded();
 		}
 		MenuManager.GoToMenu(34); 
 	}

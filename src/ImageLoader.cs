@@ -19,8 +19,9 @@ public class ImageLoader : MonoBehaviour {
         yield return www;
 
         // Checked again because two requests for the same key can both start before either
-        // finishes. The first to finish wins.
-        if (!textures.ContainsKey(key)) {
+        // finishes. The first to finish wins. A failed download is not kept, so a later call asks
+        // again.
+        if (www.error == null && !textures.ContainsKey(key)) {
             textures.Add(key, www.texture);
         }
     }

@@ -387,7 +387,7 @@ public class MenuManager : MonoBehaviour {
 				if (menuStatus != ms) {
 					// Entering game over (15) from the battle room screen (30) keeps no back entry
 					// through loading.
-					if (menuStatus != 30 || ms != 15) {
+					if (!object.Equals(backStatus[menuStatus], 30) || ms != 15) {
 						if (backStatus.ContainsKey(menuStatus)) 
 							SetMenuBackStatus(ms, (int)backStatus[menuStatus]);
 					}
@@ -757,7 +757,7 @@ public class MenuManager : MonoBehaviour {
 	}
 	
 	public static void ShowMyProfile() {
-		OpenUrl(RocketConfigParams.siteUrlVal + "/player.html?name=" + MenuManager.playerNameVal);
+		OpenUrl(RocketConfigParams.siteUrlVal + "/player.html?name=" + WWW.EscapeURL(MenuManager.playerNameVal));
 	}
 	
 	public static void OpenUrl(string url) {

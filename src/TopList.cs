@@ -103,7 +103,9 @@ public class TopList : MonoBehaviour {
 			// short.Parse throws on a missing or non-numeric count, so malformed XML aborts the
 			// whole load.
 			numofplayers=short.Parse(RocketCommonUtils.getContentOfTag(xml, "numofplayers"));
-			topList=new TopListItem[10];
+			topList=new TopListItem[numofplayers];
+			// Start ran before the count was known, so the content height is set here.
+			scrollRect=new Rect(20,0,Screen.width-40, rowHeight*numofplayers);
 			// Entries are tagged playerdata1 to playerdataN. An absent entry leaves its slot null.
 			for(int i=1;i<=numofplayers;i++)
 			{
@@ -180,6 +182,9 @@ public class TopList : MonoBehaviour {
 			// Each row is an absolute area inside the scroll view, placed at i times rowHeight.
 			for (int i=0;i<numofplayers;i++)
 			{
+				// An absent entry leaves its row empty.
+				if (topList[i]==null)
+					continue;
 				GUILayout.BeginArea(new Rect(20, (i)*rowHeight, Screen.width-40, rowHeight));
 				GUILayout.BeginHorizontal();
 					int cnt=i+1;

@@ -19,12 +19,29 @@ public class TopListGUI : MonoBehaviour {
     private static GUIStyle highlightStyle;
     
     public static void InitLoaded() {
+        // Each gap in the positions draws a placeholder row (see RenderTopList), which adds to the
+        // content height and, up to the player's own row, to its offset.
+        int emptyRows = 0;
+        int emptyRowsBeforeMe = 0;
+        int priorPosition = 0;
+        for (int i = 0; i < TopListManager.topList.Length; i++) {
+            if (TopListManager.topList[i] == null) {
+                continue;
+            }
+            if ((TopListManager.topList[i].positionVal - priorPosition) > 1) {
+                emptyRows++;
+                if (i <= TopListManager.myPositionInScrollList) {
+                    emptyRowsBeforeMe++;
+                }
+            }
+            priorPosition = TopListManager.topList[i].positionVal;
+        }
         // Uses rowHeight, so Init must run first, or the content height is zero. The height is one
-        // row per entry in topList.
-        scrollRect = new Rect(20, 0, ScreenManager.width - 40, rowHeight * TopListManager.topList.Length);
-        // Scrolls so the player's own row starts at the top. For example, rowHeight 72 and list
-        // index 5 give an offset of 360.
-        scrollPosition0 = new Vector2(0, (TopListManager.myPositionInScrollList) * rowHeight);
+        // row per entry in topList and one per gap row.
+        scrollRect = new Rect(20, 0, ScreenManager.width - 40, rowHeight * (TopListManager.topList.Length + emptyRows));
+        // Scrolls so the player's own row starts at the top. For example, rowHeight 72, list
+        // index 5 and one gap row before it give an offset of 432.
+        scrollPosition0 = new Vector2(0, (TopListManager.myPositionInScrollList + emptyRowsBeforeMe) * rowHeight);
     } 
     
     public static void Init() {
@@ -137,11 +154,15 @@ public class TopListGUI : MonoBehaviour {
         int priorPosition = 0;
         int emptyRows = 0;
         for (var i=0; i < TopListManager.topList.Length; i++) {
+            // A missing entry leaves its row empty.
+            if (TopListManager.topList[i] == null) {
+                continue;
+            }
             // A jump of more than one in position, such as 10 followed by 57, means ranks are
             // missing between entries. A placeholder row marks the gap.
             if ((TopListManager.topList[i].positionVal - priorPosition) > 1) {
-                GUI.Box(new Rect(20, i * rowHeight, ScreenManager.width - 40, rowHeight), string.Empty);
-                GUILayout.BeginArea(new Rect(20, i * rowHeight, ScreenManager.width - 40, rowHeight));
+                GUI.Box(new Rect(20, (i + emptyRows) * rowHeight, ScreenManager.width - 40, rowHeight), string.Empty);
+                GUILayout.BeginArea(new Rect(20, (i + emptyRows) * rowHeight, ScreenManager.width - 40, rowHeight));
                 GUILayout.BeginHorizontal();
                 GUILayout.Label(string.Empty, centeredStyle, GUILayout.Width(rowHeight), GUILayout.Height(rowHeight)); // icon
                 GUILayout.Label("--", centeredStyle, GUILayout.Width(100), GUILayout.Height(rowHeight)); // position                

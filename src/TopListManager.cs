@@ -61,6 +61,9 @@ public class TopListManager : MonoBehaviour {
     /// runs.
     /// </summary>
     private static void InitTopList(string xml) {
+        // A list without the player has no own row and no position change.
+        myPositionInScrollList = 0;
+        positionChange = 0;
         if(xml == "challenge_not_active") {
             title = "Challenge not active";
             topList = new TopListItem[0];
@@ -124,8 +127,6 @@ public class TopListManager : MonoBehaviour {
                         // later one win.
                         if (item.nameVal == MenuManager.playerNameVal) {
                             myPositionInScrollList = i - 1;
-                            // positionChange is not reset before parsing, so if the player is not
-                            // in the list, the old value stays.
                             positionChange = posChange;
                         }
                     }
@@ -204,7 +205,6 @@ public class TopListManager : MonoBehaviour {
     }
 
     public static void OpenPlayerWebPage(string playerName) {
-        // The name is added to the URL without encoding.
-        MenuManager.OpenUrl(MenuManager.siteUrlVal + "/player.html?name=" + playerName);
+        MenuManager.OpenUrl(MenuManager.siteUrlVal + "/player.html?name=" + WWW.EscapeURL(playerName));
     }
 }

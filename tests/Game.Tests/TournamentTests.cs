@@ -40,6 +40,12 @@ public class TournamentTests
 		Assert.Matches(@"label: 1\n(label: .*\n)?label: Daily hunter\nlabel: 120\nlabel: 2025-03-08\n", awards);
 		Assert.Matches(@"label: 2\n(label: .*\n)?label: First enemy destroyed\n", awards);
 		Assert.DoesNotContain("No awards", awards);
+		// a reply that lacks one of its numbered awards shows the others
+		typeof(AwardsManager).GetMethod("Loaded", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { true, "",
+			"<challengesawards><numofawards>2</numofawards><awards><awards1><id>410</id><date>2025-03-09</date><scores>50</scores></awards1></awards></challengesawards>" });
+		string partial = game.Run("wait 0.1");
+		Assert.Matches(@"label: 2\n(label: .*\n)?label: Daily hunter\nlabel: 50\nlabel: 2025-03-09\n", partial);
+		Assert.DoesNotContain("> exception", partial);
 	}
 
 	[Fact]
@@ -65,6 +71,11 @@ public class TournamentTests
 		return game.Run("wait 0.1");
 	}
 
+	static object Static(System.Type type, string name)
+	{
+		return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	}
+
 	[Fact]
 	public void TitleTellsTheTimeLeftAndRowsShowChangeAndGaps()
 	{
@@ -84,6 +95,14 @@ public class TournamentTests
 		Assert.Matches(@"label: 2\n(label: 502.jpg\n)?button: VEGA\n", screen);
 		// positions 3 to 56 are missing: a placeholder row comes before 57
 		Assert.Matches(@"label: --\nlabel: -----------------------\nlabel: --\n(label: .*\n)?label: 57\nlabel: down\nlabel: -3\n", screen);
+		// the gap row counts in the list's height and puts ACE's row, the top one on screen, one row lower
+		int row = (int)Static(typeof(TopListGUI), "rowHeight");
+		Assert.Equal(4 * row, ((UnityEngine.Rect)Static(typeof(TopListGUI), "scrollRect")).height);
+		Assert.Equal(3 * row, TopListGUI.scrollPosition0.y);
+		// a reply that lacks one of its numbered rows shows the others
+		string partial = ShowRanking(game, true, reply.Replace("<numofplayers>3<", "<numofplayers>4<"));
+		Assert.Contains("button: VEGA", partial);
+		Assert.DoesNotContain("> exception", partial);
 		Assert.Contains("label: Weekly - 5 hour(s) 30 minute(s) remains", ShowRanking(game, true, reply.Replace("DaysRemain>2<", "DaysRemain>0<")));
 		string inactive = ShowRanking(game, true, "challenge_not_active");
 		Assert.Contains("label: Challenge not active", inactive);
@@ -95,11 +114,19 @@ public class TournamentTests
 	{
 		using GameSession game = new GameSession();
 		game.Login("ace");
+		game.Store.Players["ACE"].Awards.Add(new GameServer.Award { Id = 410, Date = "2025-03-08", Scores = 120 });
+		game.Run("click TOURNAMENTS\nclick My Awards\nuntil Invite friends 5\nclick BACK\nclick BACK");
 		// the server no longer knows the player: the rankings answer user_does_not_exist, the awards 4
 		game.Store.Players.Remove("ACE");
 		string weekly = game.Run("click TOURNAMENTS\nclick Weekly\nuntil Invite friends 5");
 		Assert.Contains("label: No statistics", weekly);
 		Assert.DoesNotContain("STARHAWK", weekly);
 		Assert.Contains("label: No awards", game.Run("click BACK\nclick My Awards\nuntil Invite friends 5"));
+		// the list's height follows the failed load, which has no rows
+		Assert.Equal(0, ((UnityEngine.Rect)Static(typeof(AwardsGUI), "scrollRect")).height);
+		// an image that fails to download is not kept, so it is asked for again
+		ImageLoader.LoadImage("http://game-server.example:8080/rct_serv/none.png", "none");
+		game.Run("wait 0.1");
+		Assert.False(ImageLoader.textures.ContainsKey("none"));
 	}
 }
