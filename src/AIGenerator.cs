@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Static store of bot profiles parsed from XML: a pool grouped into five ranks and the bots picked
@@ -55,24 +56,24 @@ public class AIGenerator {
 				pp.gunId = Int16.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "gunId"));
 				
 				AIProfile aiProfile = new AIProfile(pp
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "rotationSpeed"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "shootRateMin"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "shootRateMax"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "accuracyAngle"))
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "rotationSpeed"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "shootRateMin"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "shootRateMax"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "accuracyAngle"), CultureInfo.InvariantCulture)
 				                                    , Int32.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "cutOffMin"))
 				                                    , Int32.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "cutOffMax"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "cutOffRate"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "patrolToNextPointDistance"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "patrolToChaseDistance"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "chaseToAttackDistance"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "chaseToPatrolDistance"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "attackToPatrolDistance"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "aimingDistanceMin"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "aimingDistanceMax"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "stopDelayForFlightTrajectoryControl"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "stopDelayForPatrolToNextPoint"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "stopDelayForChaseToAttack"))
-				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "stopDelayForAiming"))								
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "cutOffRate"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "patrolToNextPointDistance"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "patrolToChaseDistance"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "chaseToAttackDistance"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "chaseToPatrolDistance"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "attackToPatrolDistance"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "aimingDistanceMin"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "aimingDistanceMax"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "stopDelayForFlightTrajectoryControl"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "stopDelayForPatrolToNextPoint"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "stopDelayForChaseToAttack"), CultureInfo.InvariantCulture)
+				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "stopDelayForAiming"), CultureInfo.InvariantCulture)								
 				
 				                                    );
 				AIProfileCollection[i-1].Add(aiProfile);

@@ -408,7 +408,7 @@ public class NetworkController : Photon.MonoBehaviour
 			{
 				PlayerController.myProfile.syncPurchases(purchased);
 			}
-			PlayerController.myProfile.coinsVal = System.Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "coins"));
+			PlayerController.myProfile.coinsVal = System.Int32.Parse(RocketCommonUtils.getContentOfTag(xmlData, "coins"));
 			MenuManager.GoToMenu(24);
 		}
 		else

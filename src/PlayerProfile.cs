@@ -122,11 +122,12 @@ public class PlayerProfile
 		try
 		{
 			countryCode = RocketCommonUtils.getContentOfTag(xmlData, "playerCountryCode");
-			// Int16.Parse rejects values above 32767, which makes the whole Init fail.
+			// Int16.Parse rejects values above 32767, which makes the whole Init fail; scores and
+			// coins grow past that and are read as Int32.
 			shipId = Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "playerShipType"));
 			gunId = Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "playerWeaponId"));
 			rank = Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "playerRank"));
-			scores = Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "playerScores"));
+			scores = Int32.Parse(RocketCommonUtils.getContentOfTag(xmlData, "playerScores"));
 			
 			// The sentinel "no_fb_id" leaves facebookId at its previous value.
 			if (RocketCommonUtils.getContentOfTag(xmlData, "facebookid") != "no_fb_id") {
@@ -148,7 +149,7 @@ public class PlayerProfile
 			
 			avatarId = Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "avatar"));
 			
-			coins = Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "coins"));
+			coins = Int32.Parse(RocketCommonUtils.getContentOfTag(xmlData, "coins"));
 			experiencePoints = Int32.Parse(RocketCommonUtils.getContentOfTag(xmlData, "experiencePoints"));
 			
 			// The first perk is the shield and the second the energy reloader; each unlocks by

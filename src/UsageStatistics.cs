@@ -136,8 +136,12 @@ internal class UsageStatistics
 	{
 		System.DateTime now = System.DateTime.Now;
 		long ticks = now.Ticks;
-		// Ticks serve as the request key; two startAsync calls in the same tick make Hashtable.Add
-		// throw on the duplicate key.
+		// Ticks serve as the request key; a call in the same tick as a request still held takes the
+		// next free tick.
+		while (UsageStatistics.reqCompletedBuffer.ContainsKey(ticks) || UsageStatistics.startTimeBuffer.ContainsKey(ticks))
+		{
+			ticks++;
+		}
 		UsageStatistics.reqCompletedBuffer.Add(ticks, false);
 		UsageStatistics.startTimeBuffer.Add(ticks, now);
 		return ticks;

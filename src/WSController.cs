@@ -786,6 +786,7 @@ public sealed class WSController
             yield return null;
         }
         
+        UsageStatistics.wsResponseBuffer.Remove(timestamp);
         UsageStatistics.reqCompletedBuffer.Remove(timestamp);  
     } 
 }

@@ -21,6 +21,17 @@ class WSInvoker
         url = baseUrl + "/rest/rct_data_serv/";
     }
 
+    /// <summary>
+    /// Reads a numeric reply; a failed request or a reply that is no number gives 0, the general
+    /// error, so the request still finishes.
+    /// </summary>
+    private static int responseCode(string text)
+    {
+        int code;
+        int.TryParse(text, out code);
+        return code;
+    }
+
 	public string baseUrlVal 
 	{
 		get { 
@@ -104,7 +115,7 @@ class WSInvoker
                 System.GC.Collect();
                 break;
             }
-            yield return stampWWW;
+            yield return null;
         }
         
         if(stampWWW != null && !stampWWW.text.Equals("AUTH"))
@@ -175,7 +186,7 @@ class WSInvoker
         WWW getDataWWW = new WWW(url+"authenticateplayerbyseccode", form);
         yield return getDataWWW;
         
-        UsageStatistics.intWSResponseBuffer = short.Parse(getDataWWW.text);
+        UsageStatistics.intWSResponseBuffer = responseCode(getDataWWW.text);
         UsageStatistics.finish();
     }
     
@@ -261,7 +272,7 @@ class WSInvoker
                 System.GC.Collect();
                 break;
             }
-            yield return stampWWW;
+            yield return null;
         }
         
         if(stampWWW != null && !stampWWW.text.Equals("AUTH"))
@@ -287,7 +298,7 @@ class WSInvoker
             WWW getDataWWW = new WWW(url+"createplayer", form);
             yield return getDataWWW;
             
-            UsageStatistics.intWSResponseBuffer = short.Parse(getDataWWW.text);
+            UsageStatistics.intWSResponseBuffer = responseCode(getDataWWW.text);
             UsageStatistics.finish();
         } else {
             // Is no authentic operation:
@@ -330,7 +341,7 @@ class WSInvoker
         WWW getDataWWW = new WWW(url+"saveplayergameprofile", form);
         yield return getDataWWW;
         
-        UsageStatistics.intWSResponseBuffer = short.Parse(getDataWWW.text);
+        UsageStatistics.intWSResponseBuffer = responseCode(getDataWWW.text);
         UsageStatistics.finish();
     }
 
@@ -389,7 +400,7 @@ class WSInvoker
                                      "&leftPlayersNumber="+leftPlayersNumber);
         yield return updateScoreWWW;
         
-        UsageStatistics.wsResponseBuffer.Add(timestamp, int.Parse(updateScoreWWW.text));
+        UsageStatistics.wsResponseBuffer.Add(timestamp, responseCode(updateScoreWWW.text));
         UsageStatistics.finishAsync(timestamp);
     }
 
@@ -435,7 +446,7 @@ class WSInvoker
                 System.GC.Collect();
                 break;
             }
-            yield return stampWWW;
+            yield return null;
         }
 
         if(stampWWW != null && !stampWWW.text.Equals("AUTH"))
@@ -460,7 +471,7 @@ class WSInvoker
             WWW updateScoreWWW = new WWW(url+"updateplayersscoresandexperience", form);
             yield return updateScoreWWW;
 
-            UsageStatistics.wsResponseBuffer.Add(timestamp, int.Parse(updateScoreWWW.text));
+            UsageStatistics.wsResponseBuffer.Add(timestamp, responseCode(updateScoreWWW.text));
             UsageStatistics.finishAsync(timestamp);
         } else {
             // Is no authentic operation:
@@ -492,7 +503,7 @@ class WSInvoker
                 System.GC.Collect();
                 break;
             }
-            yield return stampWWW;
+            yield return null;
         }
         
         if(stampWWW != null && !stampWWW.text.Equals("AUTH"))
@@ -643,7 +654,7 @@ class WSInvoker
                                  "LOG_SEC_CODE_PLACEHOLDER");
         yield return getDataWWW;
         
-        UsageStatistics.intWSResponseBuffer = short.Parse(getDataWWW.text);
+        UsageStatistics.intWSResponseBuffer = responseCode(getDataWWW.text);
         UsageStatistics.finish();
     }
 
@@ -677,7 +688,7 @@ class WSInvoker
                 System.GC.Collect();
                 break;
             }
-            yield return stampWWW;
+            yield return null;
         }
         
         if(stampWWW != null && !stampWWW.text.Equals("AUTH"))
@@ -692,7 +703,7 @@ class WSInvoker
             WWW updateScoreWWW = new WWW(url+"updateplayerlevelprogress", form);
             yield return updateScoreWWW;
 
-            UsageStatistics.wsResponseBuffer.Add(timestamp, int.Parse(updateScoreWWW.text));
+            UsageStatistics.wsResponseBuffer.Add(timestamp, responseCode(updateScoreWWW.text));
             UsageStatistics.finishAsync(timestamp);
         } else {
             // Is no authentic operation:
@@ -845,7 +856,7 @@ class WSInvoker
                 System.GC.Collect();
                 break;
             }
-            yield return stampWWW;
+            yield return null;
         }
         
         if(stampWWW != null && !stampWWW.text.Equals("AUTH"))
@@ -860,7 +871,7 @@ class WSInvoker
             WWW getDataWWW = new WWW(url+"savepurchaseditem", form);
             yield return getDataWWW;
             
-            UsageStatistics.intWSResponseBuffer = short.Parse(getDataWWW.text);
+            UsageStatistics.intWSResponseBuffer = responseCode(getDataWWW.text);
             UsageStatistics.finish();
         } else {
             // Is no authentic operation:
@@ -895,7 +906,7 @@ class WSInvoker
                 System.GC.Collect();
                 break;
             }
-            yield return stampWWW;
+            yield return null;
         }
 
         if(stampWWW != null && !stampWWW.text.Equals("AUTH"))
@@ -910,7 +921,7 @@ class WSInvoker
             WWW getDataWWW = new WWW(url+"savepurchasedcoins", form);
             yield return getDataWWW;
 
-            UsageStatistics.wsResponseBuffer.Add(timestamp, int.Parse(getDataWWW.text));
+            UsageStatistics.wsResponseBuffer.Add(timestamp, responseCode(getDataWWW.text));
             UsageStatistics.finishAsync(timestamp);
         } else {
             // Is no authentic operation:

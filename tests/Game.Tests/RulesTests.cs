@@ -29,6 +29,29 @@ public class RulesTests
 	}
 
 	[Fact]
+	public void DecimalsAreReadWithAPointWhateverTheDeviceLocale()
+	{
+		System.Globalization.CultureInfo device = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		System.Globalization.CultureInfo.CurrentCulture = comma;
+		try
+		{
+			Assert.True(RocketConfigParams.initConfigs(Config()));
+			Assert.Equal(0.5f, RocketConfigParams.dragVal);
+			Assert.Equal(1.6f, RocketConfigParams.cameraYCVal);
+			AIGenerator.SetFromXML(new GameServer.Store(Path.Combine(AppContext.BaseDirectory, "data"), null, null, null).BotsText);
+			AIGenerator.SetAIListForGame(1);
+			Assert.All(AIGenerator.AIListForGameVal, bot => Assert.Equal(1.5f, bot.stopDelayForAiming));
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = device;
+		}
+	}
+
+	[Fact]
 	public void ConfigurationWithoutASectionOrWithABadNumberIsRefused()
 	{
 		string config = Config();
@@ -51,6 +74,10 @@ public class RulesTests
 		Assert.False(profile.energyReloaderVal);
 		Assert.Equal(40, PlayerController.levelProgress[1]);
 		Assert.False(new PlayerProfile().Init(Profile.Replace("<coins>75</coins>", "")));
+		// scores and coins grow past a 16-bit number
+		Assert.True(profile.Init(Profile.Replace("<coins>75<", "<coins>40000<").Replace("<playerScores>400<", "<playerScores>40000<")));
+		Assert.Equal(40000, profile.coinsVal);
+		Assert.Equal(40000, profile.scoresVal);
 	}
 
 	[Fact]

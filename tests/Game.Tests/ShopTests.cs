@@ -18,6 +18,10 @@ public class ShopTests
 		Assert.True(PhotonNetwork.connected);
 		Assert.Equal(1, game.Store.Players["ACE"].Notify);
 		Assert.Equal("DE", game.Store.Players["ACE"].Country);
+		// a save that gets no answer ends at once as a failure
+		game.Server.DisposeAsync().AsTask().Wait();
+		game.Server = null;
+		Assert.Contains("> log: updatePlayerGameProfile: General(unknown) error", game.Run("click Notify me\nwait 0.1"));
 	}
 
 	[Fact]
@@ -84,10 +88,12 @@ public class ShopTests
 		game.Login("ace");
 		string shop = game.Run("click COINS");
 		Assert.Contains("My current balance: 200 coins", shop);
+		// the sync takes the server's balance, which can pass a 16-bit number
+		game.Store.Players["ACE"].Coins = 40000;
 		string synced = game.Run("click Add 100 coins\nuntil synchronized 5");
 		Assert.Contains("> billing: coins_100 not paid", synced);
-		Assert.Contains("button: 200 COINS", game.Run("click OK"));
-		Assert.Equal(200, game.Store.Players["ACE"].Coins);
+		Assert.Contains("button: 40000 COINS", game.Run("click OK"));
+		Assert.Equal(40000, game.Store.Players["ACE"].Coins);
 	}
 
 	[Fact]
