@@ -166,8 +166,8 @@ public class AliensWaves : MonoBehaviour {
 		Vector3 finishPosition;
 		launchCount++;
 
-		// The upper bound is exclusive, so only sides 0 to 2 are launch sides.
-		side = Random.Range(0, 3);
+		// The upper bound is exclusive, so this picks one of the four sides 0 to 3.
+		side = Random.Range(0, 4);
 		launchPosition = getRandomSidePosition(side);
 		// Swaps to the opposite side so the alien crosses the whole field.
 		switch (side) {

@@ -32,8 +32,7 @@ public class EnergyReloadPerk : MonoBehaviour
 
 	private void Update()
 	{
-		// Several touches in the same frame can each reach ReloadWeapon before the disable
-		// applies.
+		// The perk reloads once, so the first touch on the button ends the loop.
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			if (Input.GetTouch(i).phase == TouchPhase.Began && this.button.HitTest(Input.GetTouch(i).position))
@@ -41,6 +40,7 @@ public class EnergyReloadPerk : MonoBehaviour
 				this.buttonColor.a = 0.5f;
 				this.button.color = this.buttonColor;
 				this.ReloadWeapon();
+				break;
 			}
 		}
 	}

@@ -227,11 +227,13 @@ public class GameManager : MonoBehaviour {
 				pingExcesses ++;
 				Debug.LogWarning("pingExcesses: " + pingExcesses);
 				// Only a run of more than maxPingExcesses samples over the limit ends the game.
-				// The count is not reset when the ping drops.
 				if(pingExcesses > RocketConfigParams.maxPingExcessesVal){
 					pingExcesses = 0;
 					enableScript.breakGame();
 				}
+			} else {
+				// A sample within the limit ends the run.
+				pingExcesses = 0;
 			}
 			yield return new WaitForSeconds(waitTime);
 		}

@@ -75,7 +75,7 @@ public class PlasmaCanonProjectile : Photon.MonoBehaviour {
     {
         if (other.tag == "Player")
         {
-			if(photonView.isMine){
+			if(photonView.isMine && !PlayerController.offlineMode){
 				photonView.RPC("Boom", PhotonTargets.All);
 			}else if(PlayerController.offlineMode){
 				if(ship != null){

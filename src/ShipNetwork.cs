@@ -182,7 +182,7 @@ public class ShipNetwork : Photon.MonoBehaviour
                 break;
 
             case "ship6":
-                model.transform.rotation = new Quaternion(0f, 180f, 0f, 0f);
+                model.transform.rotation = transform.rotation * Quaternion.Euler(0f, 180f, 0f);
                 beacon.localPosition = new Vector3(0f, 0.4f, 0f);
                 boosterPos.localPosition = new Vector3(0f, 0.15f, -1.4f);
                 launchPos.localPosition = new Vector3(0f, 0.2f, 3f);

@@ -186,7 +186,7 @@ public class SimpleFSM : MonoBehaviour
             aimingLock = false;
             curState = FSMState.Patrol;
         }
-        else{
+        else if ((dist < aiProfile.aimingDistanceMin) || (dist > aiProfile.aimingDistanceMax)){
             aimingLock = false;
         }
 

@@ -97,6 +97,15 @@ public class BattleTests
 		using GameSession game = new GameSession(true, "PHOTON_PEERS=NOVA", "PHOTON_PING=900");
 		game.Login("ace");
 		game.Run("click START BATTLE\nuntil GO! GO! 10");
+		// isolated spikes (one or two samples of 2 s over the limit among good ones) do not end it
+		for (int i = 0; i < 7; i++)
+		{
+			System.Environment.SetEnvironmentVariable("PHOTON_PING", "900");
+			game.Run("wait 3");
+			System.Environment.SetEnvironmentVariable("PHOTON_PING", "40");
+			Assert.DoesNotContain("high ping", game.Run("wait 5"));
+		}
+		System.Environment.SetEnvironmentVariable("PHOTON_PING", "900");
 		Assert.Contains("label: You have high ping", game.Run("until high ping 60"));
 	}
 
