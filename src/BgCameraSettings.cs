@@ -7,6 +7,6 @@ public class BgCameraSettings : MonoBehaviour {
 	void Start () {
 	
 		// Half the screen height in pixels makes one world unit equal one pixel.
-		this.camera.orthographicSize = Screen.height/2;
+		this.camera.orthographicSize = Screen.height/2f;
 	}
 }

@@ -87,6 +87,8 @@ public class FadeObject : MonoBehaviour
 			
 		}
 		
+		// A call from outside while blinking replaces the pending step, so one chain runs.
+		CancelInvoke("StartBlinking");
 		Invoke("StartBlinking", FadeTime);
 		
 	}

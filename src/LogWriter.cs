@@ -24,6 +24,7 @@ public class LogWriter : MonoBehaviour
 	
 	private void OnDisable() {
 		if (Debug.isDebugBuild) {
+			Application.RegisterLogCallback (null);
 			fileWriter.Close ();
 		}
 	}

@@ -49,6 +49,7 @@ public class Window : MonoBehaviour {
 	}
 	
 	private IEnumerator LoadAchievementImage() {
+		achievementImage=null;
 		WWW www=new WWW(PlayerController.myProfile.achievementsVal[menu.newAchievementKey].iconVal);
 		yield return www;
 		achievementImage=(Texture)www.texture;
