@@ -36,6 +36,12 @@ sealed class GameSession : IDisposable
 
 	public void StartServer() => Server = GameServer.GameServerHost.Start("http://127.0.0.1:" + Port);
 
+	public void StopServer()
+	{
+		Server.DisposeAsync().AsTask().Wait();
+		Server = null;
+	}
+
 	// Another run of the player, as a second ./start.
 	public void Restart()
 	{

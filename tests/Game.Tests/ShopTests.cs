@@ -19,8 +19,7 @@ public class ShopTests
 		Assert.Equal(1, game.Store.Players["ACE"].Notify);
 		Assert.Equal("DE", game.Store.Players["ACE"].Country);
 		// a save that gets no answer ends at once as a failure
-		game.Server.DisposeAsync().AsTask().Wait();
-		game.Server = null;
+		game.StopServer();
 		Assert.Contains("> log: updatePlayerGameProfile: General(unknown) error", game.Run("click Notify me\nwait 0.1"));
 	}
 
