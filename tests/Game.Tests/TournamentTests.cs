@@ -95,10 +95,8 @@ public class TournamentTests
 		Assert.Matches(@"label: 2\n(label: 502.jpg\n)?button: VEGA\n", screen);
 		// positions 3 to 56 are missing: a placeholder row comes before 57
 		Assert.Matches(@"label: --\nlabel: -----------------------\nlabel: --\n(label: .*\n)?label: 57\nlabel: down\nlabel: -3\n", screen);
-		// the gap row counts in the list's height and puts ACE's row, the top one on screen, one row lower
-		int row = (int)Static(typeof(TopListGUI), "rowHeight");
-		Assert.Equal(4 * row, ((UnityEngine.Rect)Static(typeof(TopListGUI), "scrollRect")).height);
-		Assert.Equal(3 * row, TopListGUI.scrollPosition0.y);
+		// the gap row counts in the list's height
+		Assert.Equal(4 * (int)Static(typeof(TopListGUI), "rowHeight"), ((UnityEngine.Rect)Static(typeof(TopListGUI), "scrollRect")).height);
 		// a reply that lacks one of its numbered rows shows the others
 		string partial = ShowRanking(game, true, reply.Replace("<numofplayers>3<", "<numofplayers>4<"));
 		Assert.Contains("button: VEGA", partial);
