@@ -36,8 +36,8 @@ public class AwardsManager : MonoBehaviour {
 		}else{
 			list = new AwardItem[achievementsCount];
 			InitAchievements(0);
-			AwardsGUI.InitLoaded();
 		}
+		AwardsGUI.InitLoaded();
 		MenuManager.GoToMenu(34); 
 	}
 	
@@ -70,7 +70,6 @@ public class AwardsManager : MonoBehaviour {
 			list = new AwardItem[achievementsCount];
 			InitAchievements(0);
 		}
-		AwardsGUI.InitLoaded();
 	}
 	
 	/// <summary>
