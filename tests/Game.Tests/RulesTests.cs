@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -7,9 +8,14 @@ using Xunit;
 // login name filter, the menu's back navigation and the request signing.
 public class RulesTests
 {
+	static GameServer.Store Data()
+	{
+		return new GameServer.Store(Path.Combine(AppContext.BaseDirectory, "data"), null, null, null);
+	}
+
 	static string Config()
 	{
-		return new GameServer.Store(Path.Combine(AppContext.BaseDirectory, "data"), null, null, null).ConfigText;
+		return Data().ConfigText;
 	}
 
 	const string Profile = "<playergameprofile><playerCountryCode>DE</playerCountryCode><playerShipType>302</playerShipType>"
@@ -31,23 +37,23 @@ public class RulesTests
 	[Fact]
 	public void DecimalsAreReadWithAPointWhateverTheDeviceLocale()
 	{
-		System.Globalization.CultureInfo device = System.Globalization.CultureInfo.CurrentCulture;
-		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		CultureInfo device = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		comma.NumberFormat.NumberDecimalSeparator = ",";
 		comma.NumberFormat.NumberGroupSeparator = ".";
-		System.Globalization.CultureInfo.CurrentCulture = comma;
+		CultureInfo.CurrentCulture = comma;
 		try
 		{
 			Assert.True(RocketConfigParams.initConfigs(Config()));
 			Assert.Equal(0.5f, RocketConfigParams.dragVal);
 			Assert.Equal(1.6f, RocketConfigParams.cameraYCVal);
-			AIGenerator.SetFromXML(new GameServer.Store(Path.Combine(AppContext.BaseDirectory, "data"), null, null, null).BotsText);
+			AIGenerator.SetFromXML(Data().BotsText);
 			AIGenerator.SetAIListForGame(1);
 			Assert.All(AIGenerator.AIListForGameVal, bot => Assert.Equal(1.5f, bot.stopDelayForAiming));
 		}
 		finally
 		{
-			System.Globalization.CultureInfo.CurrentCulture = device;
+			CultureInfo.CurrentCulture = device;
 		}
 	}
 
