@@ -109,8 +109,7 @@ public class AIGenerator {
 	/// </summary>
 	private static AIProfile GetRandomAIFromCollection(int aiRank) {
 		List<AIProfile> aiList = AIProfileCollection[aiRank-1];
-		int colleactionLength = aiList.Count;
-		int randomIndex = UnityEngine.Random.Range(0, colleactionLength);
+		int randomIndex = UnityEngine.Random.Range(0, aiList.Count);
 		
 		AIProfile result = aiList[randomIndex];
 		aiList.RemoveAt(randomIndex);

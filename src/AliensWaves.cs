@@ -12,7 +12,7 @@ public class AliensWaves : MonoBehaviour {
 	public int waveNum;
 	public int launchInterval = 12;
 	public int aliensInWave = 5;
-	int intrceptedCount;
+	int interceptedCount;
 	int launchCount;
 	int runawayCount;
 	public int indent = 30;
@@ -81,7 +81,7 @@ public class AliensWaves : MonoBehaviour {
 		this.MoveUpAsteroids(waveNum);
 		StopCoroutine("alienLauncher");
 		this.launchCount = 0;
-		this.intrceptedCount = 0;
+		this.interceptedCount = 0;
 		this.runawayCount = 0;
 		// Wave 3 gets 5 aliens launched every 9 seconds; the interval never drops below 5, reached
 		// at wave 7.
@@ -194,7 +194,7 @@ public class AliensWaves : MonoBehaviour {
 
 	void Update() {
 		this.infoText1.text = "Wave: " + this.waveNum +
-		"\nAliens: " + this.intrceptedCount + "/" + this.aliensInWave;
+		"\nAliens: " + this.interceptedCount + "/" + this.aliensInWave;
 		this.infoText2.text = "Runaway: " + this.runawayCount;
 	}
 
@@ -203,7 +203,7 @@ public class AliensWaves : MonoBehaviour {
 		// The wave ends once every alien is intercepted or lost; more than half lost repeats the
 		// wave, so 3 of 5 lost fails and 2 of 5 passes.
 		float failCons = (float)this.runawayCount / (float)this.aliensInWave;
-		if (this.runawayCount + this.intrceptedCount == this.aliensInWave) {
+		if (this.runawayCount + this.interceptedCount == this.aliensInWave) {
 			if (failCons > 0.5f) {
 				this.restartLevel();
 			} else {
@@ -213,9 +213,9 @@ public class AliensWaves : MonoBehaviour {
 	}
 
 	public void alienIntercept() {
-		intrceptedCount++;
+		interceptedCount++;
 		float failCons = (float)this.runawayCount / (float)this.aliensInWave;
-		if (this.runawayCount + this.intrceptedCount == this.aliensInWave) {
+		if (this.runawayCount + this.interceptedCount == this.aliensInWave) {
 			if (failCons > 0.5f) {
 				this.restartLevel();
 			} else {
@@ -285,7 +285,7 @@ public class AliensWaves : MonoBehaviour {
 	
 	IEnumerator SaveLevelResult(int levelNum) {
 		// Gives the percent intercepted: 4 of 6 is 67.
-		int levelResult = (int)Mathf.Round( (float)this.intrceptedCount / (float)this.aliensInWave * 100 );
+		int levelResult = (int)Mathf.Round( (float)this.interceptedCount / (float)this.aliensInWave * 100 );
 		long timestamp = this.wsClient.updatePlayerLevelProgress(PlayerController.myProfile.name, PlayerController.securityCode, levelNum, levelResult);
 		while(!(bool)UsageStatistics.reqCompletedBuffer[timestamp]) {
 			if (UsageStatistics.execTimeSecBuffer(timestamp) > 25) {

@@ -7,7 +7,7 @@ public static class MENU_STATUSES
 	public const int shopWeapons = 8;
 	public const int profileShips = 9;
 	public const int profileAvatars = 10;
-	public const int topTournamnet = 14;
+	public const int topTournament = 14;
 	public const int gameresults = 15;
 	public const int weaponsMenu = 23;
 	public const int mainBillingMenu = 29;

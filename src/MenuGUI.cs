@@ -21,10 +21,10 @@ public class MenuGUI : MonoBehaviour {
 		get { return mainAreaRect; }
 	}
 
-	private static Rect fullWidthreaRect;
-	public static Rect fullWidthreaRectVal
+	private static Rect fullWidthAreaRect;
+	public static Rect fullWidthAreaRectVal
 	{
-		get { return fullWidthreaRect; }
+		get { return fullWidthAreaRect; }
 	}
 
 	public GUISkin menuSkin;
@@ -323,7 +323,7 @@ public class MenuGUI : MonoBehaviour {
 
 		// Spans the width with a 20 px margin on each side, for example 1240 px wide on a 1280 px
 		// screen.
-		fullWidthreaRect = new Rect(
+		fullWidthAreaRect = new Rect(
 			20,
 			HeaderGUI.headerHeightVal,
 			ScreenManager.width - 40,

@@ -11,7 +11,7 @@ public class ShipNetworkRigidbody : Photon.MonoBehaviour {
 	ShipControl shipControl;
 	
 	private Vector3 correctPos = Vector3.zero;
-    private Quaternion correctrRot = Quaternion.identity;
+    private Quaternion correctRot = Quaternion.identity;
     private Vector3 correctVel = Vector3.zero;
     private Vector3 correctAngularVel = Vector3.zero;
     public Vector3 moveDirection = Vector3.zero;
@@ -40,13 +40,13 @@ public class ShipNetworkRigidbody : Photon.MonoBehaviour {
         {  
             // We own this player: send the others our data
             correctPos = itemRigidbody.position;
-            correctrRot = itemRigidbody.rotation;
+            correctRot = itemRigidbody.rotation;
             correctVel = itemRigidbody.velocity;
             moveDirection = shipControl.moveDirection;
 
             stream.Serialize(ref correctPos);
 
-            stream.Serialize(ref correctrRot);
+            stream.Serialize(ref correctRot);
 
             stream.Serialize(ref correctVel);            
 
@@ -56,7 +56,7 @@ public class ShipNetworkRigidbody : Photon.MonoBehaviour {
         {
             // Network player, receive data
             stream.Serialize(ref correctPos);
-            stream.Serialize(ref correctrRot);
+            stream.Serialize(ref correctRot);
             stream.Serialize(ref correctVel);
             stream.Serialize(ref moveDirection);
             
@@ -74,7 +74,7 @@ public class ShipNetworkRigidbody : Photon.MonoBehaviour {
         if (extrapolationLength < RocketConfigParams.extrapolationLimitVal)
         {
             itemRigidbody.position = Vector3.Lerp(itemRigidbody.position, this.correctPos, Time.fixedDeltaTime* RocketConfigParams.interpolationPositionTimeVal);
-            itemRigidbody.rotation = Quaternion.Slerp(itemRigidbody.rotation, this.correctrRot, Time.fixedDeltaTime * RocketConfigParams.interpolationRotationTimeVal);
+            itemRigidbody.rotation = Quaternion.Slerp(itemRigidbody.rotation, this.correctRot, Time.fixedDeltaTime * RocketConfigParams.interpolationRotationTimeVal);
             itemRigidbody.velocity = correctVel;                
         }        
         else if (moveDirection.magnitude != 0)

@@ -111,7 +111,7 @@ public class TopListGUI : MonoBehaviour {
             }
             GUILayout.EndArea();
 
-            GUILayout.BeginArea(MenuGUI.fullWidthreaRectVal);
+            GUILayout.BeginArea(MenuGUI.fullWidthAreaRectVal);
             GUILayout.Label(" ", GUILayout.ExpandHeight(true));
             GUILayout.BeginHorizontal();
             GUILayout.Label("XP\n" + MenuManager.playerExpointsVal + " (" + TopListManager.xpDiffLabelVal +")", MenuGUI.hilightStyleVal);

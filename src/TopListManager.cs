@@ -180,7 +180,7 @@ public class TopListManager : MonoBehaviour {
             topList = new TopListItem[0];
         }
         
-        MenuManager.GoToMenu(MENU_STATUSES.topTournamnet);
+        MenuManager.GoToMenu(MENU_STATUSES.topTournament);
     }
     
     public static void ShowGameOver() {

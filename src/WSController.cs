@@ -460,9 +460,9 @@ public sealed class WSController
 		dispatcher.wscHandler(result, message, xmlData);
 	}		
 
-    public System.Collections.IEnumerator SaveGameUsageStatistics(Dispatcher dispatcher, string playerName, string playerAuthCode, string appIicationId, int secondsOfUsage, int averRespTime, int maxRespTime, int minRespTime, int averPing, int maxPing, int minPing, int averFps, int maxFps, int minFps, int gameMode)
+    public System.Collections.IEnumerator SaveGameUsageStatistics(Dispatcher dispatcher, string playerName, string playerAuthCode, string applicationId, int secondsOfUsage, int averRespTime, int maxRespTime, int minRespTime, int averPing, int maxPing, int minPing, int averFps, int maxFps, int minFps, int gameMode)
     {
-    	wsInvoker.saveGameUsageStatistics(playerName, playerAuthCode, appIicationId, secondsOfUsage, averRespTime, maxRespTime, minRespTime, averPing, maxPing, minPing, averFps, maxFps, minFps, gameMode);
+    	wsInvoker.saveGameUsageStatistics(playerName, playerAuthCode, applicationId, secondsOfUsage, averRespTime, maxRespTime, minRespTime, averPing, maxPing, minPing, averFps, maxFps, minFps, gameMode);
     	
         while(!UsageStatistics.reqCompletedVal)
         {

@@ -353,10 +353,10 @@ class WSInvoker
     public void getPlayerGameProfile(string playerName, string secCode)
     {
         UsageStatistics.start();
-        Coroutiner.StartCoroutine(aync_getPlayerGameProfile(playerName, secCode));
+        Coroutiner.StartCoroutine(async_getPlayerGameProfile(playerName, secCode));
     }
     
-    private IEnumerator aync_getPlayerGameProfile(string playerName, string secCode)
+    private IEnumerator async_getPlayerGameProfile(string playerName, string secCode)
     {
         WWWForm form = new WWWForm();
         form.AddField("playerName", WWW.EscapeURL(playerName));
@@ -580,7 +580,7 @@ class WSInvoker
     /// </summary>
     /// <param name="playerName">Player name.</param>
     /// <param name="playerAuthCode">Player auth code.</param>
-    /// <param name="appIicationId">App iication identifier.</param>
+    /// <param name="applicationId">Application identifier.</param>
     /// <param name="secondsOfUsage">Seconds of usage.</param>
     /// <param name="averRespTime">Aver resp time.</param>
     /// <param name="maxRespTime">Max resp time.</param>
@@ -591,20 +591,20 @@ class WSInvoker
     /// <param name="averFps">Aver fps.</param>
     /// <param name="maxFps">Max fps.</param>
     /// <param name="minFps">Minimum fps.</param>
-    public void saveGameUsageStatistics(string playerName, string playerAuthCode, string appIicationId, 
+    public void saveGameUsageStatistics(string playerName, string playerAuthCode, string applicationId, 
                                         int secondsOfUsage, 
                                         int averRespTime, int maxRespTime, int minRespTime, 
                                         int averPing, int maxPing, int minPing,
                                         int averFps, int maxFps, int minFps, int gameMode)
     {
-        Coroutiner.StartCoroutine(async_saveGameUsageStatistics(playerName, playerAuthCode, appIicationId, 
+        Coroutiner.StartCoroutine(async_saveGameUsageStatistics(playerName, playerAuthCode, applicationId, 
                                                                 secondsOfUsage, 
                                                                 averRespTime, maxRespTime, minRespTime, 
                                                                 averPing, maxPing, minPing, 
                                                                 averFps, maxFps, minFps, gameMode));
     }
     
-    private IEnumerator async_saveGameUsageStatistics(string playerName, string playerAuthCode, string appIicationId, 
+    private IEnumerator async_saveGameUsageStatistics(string playerName, string playerAuthCode, string applicationId, 
                                                       int secondsOfUsage, 
                                                       int averRespTime, int maxRespTime, int minRespTime, 
                                                       int averPing, int maxPing, int minPing,
@@ -613,7 +613,7 @@ class WSInvoker
         WWWForm form = new WWWForm();
         form.AddField("playerName", WWW.EscapeURL(playerName));
         form.AddField("playerAuthCode", playerAuthCode);
-        form.AddField("appIicationId", WWW.EscapeURL(appIicationId));
+        form.AddField("appIicationId", WWW.EscapeURL(applicationId));
         form.AddField("secondsOfUsage", secondsOfUsage);
         form.AddField("averRespTime", averRespTime);
         form.AddField("maxRespTime", maxRespTime);
