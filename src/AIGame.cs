@@ -85,7 +85,7 @@ public class AIGame : MonoBehaviour {
 
 		// Reads the "level" room property even offline, so it must already be set before a bot
 		// spawns.
-		Vector3 spawnPosition = this.gameManager.setSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
+		Vector3 spawnPosition = this.gameManager.getSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
 		
 		object[] playerData = PlayerController.convertPlayerProfileToObjArray(aiProfile.playerProfileVal);
 		GameObject ship = Instantiate(this.gameManager.playerPrefab, spawnPosition, Quaternion.identity) as GameObject;
@@ -96,7 +96,7 @@ public class AIGame : MonoBehaviour {
 	
 	private void SetWandarPoint() {
 		
-		Vector3 spawnPosition = this.gameManager.setSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
+		Vector3 spawnPosition = this.gameManager.getSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
 		Instantiate(this.wandarPoint, spawnPosition, Quaternion.identity);
 	}
 	
@@ -217,7 +217,7 @@ public class AIGame : MonoBehaviour {
 		// Waits frame by frame for the reply, giving up after 25 seconds and recording the timeout
 		// as 999.
 		while(!(bool)UsageStatistics.reqCompletedBuffer[timestamp]) {
-			if (UsageStatistics.execTimeSecBuffer(timestamp) > 25) {
+			if (UsageStatistics.execTimeSecBuffer(timestamp) > RocketConfigParams.MAX_WS_CALL_TIME) {
 				UsageStatistics.wsResponseBuffer[timestamp] = 999;
 				break;
 			}

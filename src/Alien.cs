@@ -5,7 +5,7 @@ public class Alien : MonoBehaviour {
 	Vector3 direction;
 	Vector3 directionVelocity;
 	public GameManager gameManager;
-	int crossBorder = 0;
+	int borderCrossings = 0;
 	AliensWaves aliensWaves;
 	public Transform explosion;
 	private int id;
@@ -47,10 +47,10 @@ public class Alien : MonoBehaviour {
 			if (transform.collider.isTrigger == true) {
 				// Each time the alien clears the border counts as one crossing; entering the field
 				// is the first, so the second means it has left again.
-				crossBorder++;
+				borderCrossings++;
 				transform.collider.isTrigger = false;
 
-				if (crossBorder == 2) {
+				if (borderCrossings == 2) {
 					this.leaveBattlefield();
 				}
 			}

@@ -288,7 +288,7 @@ public class AliensWaves : MonoBehaviour {
 		int levelResult = (int)Mathf.Round( (float)this.interceptedCount / (float)this.aliensInWave * 100 );
 		long timestamp = this.wsClient.updatePlayerLevelProgress(PlayerController.myProfile.name, PlayerController.securityCode, levelNum, levelResult);
 		while(!(bool)UsageStatistics.reqCompletedBuffer[timestamp]) {
-			if (UsageStatistics.execTimeSecBuffer(timestamp) > 25) {
+			if (UsageStatistics.execTimeSecBuffer(timestamp) > RocketConfigParams.MAX_WS_CALL_TIME) {
 				UsageStatistics.wsResponseBuffer[timestamp] = 999;
 				break;
 			}

@@ -35,7 +35,7 @@ public class BonusGenerator : MonoBehaviour
 		Debug.Log("do spawnPosition");
 		Vector3 spawnPosition;
 		do {
-			spawnPosition = this.gameManager.setSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
+			spawnPosition = this.gameManager.getSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
 		} while( Physics.CheckSphere(spawnPosition, 7f) );
 		Debug.Log("spawnPosition: " + spawnPosition);
 

@@ -10,7 +10,7 @@ public class Boosters : MonoBehaviour
 
 	public GameObject boostersPos;
 
-	private bool instanBoostersExists;
+	private bool boostersRunning;
 
 	private GameObject instanBoosters;
 
@@ -28,7 +28,7 @@ public class Boosters : MonoBehaviour
 		this.instanBoosters.transform.parent = this.boostersPos.transform;
 		this.childEmitters = this.boostersPos.GetComponentsInChildren<ParticleEmitter>();
 		// Set true so the StopBoosters call below takes effect and starts engines off.
-		this.instanBoostersExists = true;
+		this.boostersRunning = true;
 		this.smoke = false;
 		this.smokeEmitter = this.instanBoosters.transform.FindChild("Smoke").particleEmitter;
 		this.StopBoosters();
@@ -37,9 +37,8 @@ public class Boosters : MonoBehaviour
 	[PunRPC]
 	public void StartBoosters()
 	{
-		// instanBoostersExists acts as the "running" flag, so repeated calls do not reset
-		// emitters.
-		if (!this.instanBoostersExists)
+		// Repeated calls while the boosters run do not reset the emitters.
+		if (!this.boostersRunning)
 		{
 			ParticleEmitter[] array = this.childEmitters;
 			for (int i = 0; i < array.Length; i++)
@@ -57,7 +56,7 @@ public class Boosters : MonoBehaviour
 					particleEmitter.emit = true;
 				}
 			}
-			this.instanBoostersExists = true;
+			this.boostersRunning = true;
 		}
 		this.engineSound.enabled = true;
 	}
@@ -65,7 +64,7 @@ public class Boosters : MonoBehaviour
 	[PunRPC]
 	public void StopBoosters()
 	{
-		if (this.instanBoostersExists)
+		if (this.boostersRunning)
 		{
 			ParticleEmitter[] array = this.childEmitters;
 			for (int i = 0; i < array.Length; i++)
@@ -73,7 +72,7 @@ public class Boosters : MonoBehaviour
 				ParticleEmitter particleEmitter = array[i];
 				particleEmitter.emit = false;
 			}
-			this.instanBoostersExists = false;
+			this.boostersRunning = false;
 		}
 		this.engineSound.enabled = false;
 	}
@@ -89,7 +88,7 @@ public class Boosters : MonoBehaviour
 		this.smoke = true;
 		// Smoke starts now only if the engine is running; otherwise it begins on the next
 		// StartBoosters.
-		if (this.instanBoostersExists)
+		if (this.boostersRunning)
 		{
 			this.smokeEmitter.emit = true;
 		}

@@ -61,7 +61,7 @@ public class FacebookController {
 	}
 
 	private static void ShowEnterName(){
-		MenuManager.GoToMenu(4);
+		MenuManager.GoToMenu(MenuType.EnterNameWithEmail);
 	}
 
 	private static void CallFBInit(){

@@ -55,7 +55,7 @@ public class FooterGUI : MonoBehaviour {
 		GUILayout.BeginHorizontal();
 		if(GUILayout.Button("< BACK", GUILayout.Width(ScreenManager.width/5)).Play(MenuGUI.bleep)){
 			// Goes to a fixed menu rather than the previous one.
-			MenuManager.GoToMenu(5);	
+			MenuManager.GoToMenu(MENU_STATUSES.battleSelectGameMode);	
 		}
 		if(GUILayout.Button("NEW GAME", MenuGUI.playerBtnStyleVal, GUILayout.Width(ScreenManager.width/5)).Play(MenuGUI.bleep)){
 			MenuManager.StartBattle();

@@ -16,9 +16,9 @@ public class GUITextResizer : MonoBehaviour {
 	// 1 / BASE_HEIGHT.
 	private float _baseHeightInverted;
 	
-	// Original insets.
-	private float _originalPixelInsetX;
-	private float _originalPixelInsetY;
+	// Original offsets.
+	private float _originalPixelOffsetX;
+	private float _originalPixelOffsetY;
 	
 	// Called on awake.
 	private void Awake ()
@@ -32,17 +32,17 @@ public class GUITextResizer : MonoBehaviour {
 		// Get base height inverted.
 		_baseHeightInverted = (1f / BASE_HEIGHT);
 		
-		// Get original inset values.
-		_originalPixelInsetX = _guiTextRef.pixelOffset.x;
-		_originalPixelInsetY = _guiTextRef.pixelOffset.y;
+		// Get original offset values.
+		_originalPixelOffsetX = _guiTextRef.pixelOffset.x;
+		_originalPixelOffsetY = _guiTextRef.pixelOffset.y;
 		
 		// Adjust pixel inset relative to current screen resolution.
 		float l_multiplied = Screen.height * _baseHeightInverted;
 		
 		_guiTextRef.pixelOffset = new Vector2
 		(
-			_originalPixelInsetX * l_multiplied,
-			_originalPixelInsetY * l_multiplied
+			_originalPixelOffsetX * l_multiplied,
+			_originalPixelOffsetY * l_multiplied
 		);
 		
 		// The font size is rounded to whole points, so 14 on a 600-high screen becomes 10.5, which

@@ -154,7 +154,7 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		//choose random position to spawn
-		Vector3 position = setSpawnPosition((string)PhotonNetwork.room.customProperties["level"]);
+		Vector3 position = getSpawnPosition((string)PhotonNetwork.room.customProperties["level"]);
 		
 		object[] ar = PlayerController.convertPlayerProfileToObjArray(PlayerController.myProfile);
 		
@@ -171,7 +171,7 @@ public class GameManager : MonoBehaviour {
 		ce.SetText("GO! GO! GO!");
 	}
 	
-	public Vector3 setSpawnPosition(string level){
+	public Vector3 getSpawnPosition(string level){
 		Vector3 position;
 		switch (level) {
 			case "e3" :
@@ -204,7 +204,7 @@ public class GameManager : MonoBehaviour {
 	public void OfflineSpawnShip(){
 		
 		//choose random position to spawn
-		Vector3 position = setSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
+		Vector3 position = getSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
 		
 		object[] ar = PlayerController.convertPlayerProfileToObjArray(PlayerController.myProfile);
 		

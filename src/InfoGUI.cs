@@ -43,10 +43,10 @@ public class InfoGUI : Photon.MonoBehaviour
 	public GUIText infoText;
 	public GUIText gameRoundInfo;
 
-	private GameObject marker;
+	private GameObject barObject;
 	private GUITexture texture;
-	private string level;
-	private string link;
+	private string hitPointsBar;
+	private string enemiesText;
 	private GameObject enemyObj;
 	private object[] enemyData;
 	private FireControl enemyFireControl;
@@ -105,22 +105,22 @@ public class InfoGUI : Photon.MonoBehaviour
 	{
 		this.mineFC = mineFC;
 		shieldUpgrade = mineFC.GetComponent<ShieldUpgrade> ();
-		marker = Instantiate (pBar) as GameObject;
-		liveBar = marker.GetComponent<GUITexture> ();
+		barObject = Instantiate (pBar) as GameObject;
+		liveBar = barObject.GetComponent<GUITexture> ();
 		// Bars grow from 0 to the current value, with iTween calling liveBarSize on this object
 		// every step.
 		iTween.ValueTo (gameObject, 
 			iTween.Hash ("from", 0, "to", mineFC.hitPoints, "onupdate", "liveBarSize", "easetype", iTween.EaseType.easeOutQuint));
 
-		marker = Instantiate (pBar) as GameObject;
-		energyBar = marker.GetComponent<GUITexture> ();
+		barObject = Instantiate (pBar) as GameObject;
+		energyBar = barObject.GetComponent<GUITexture> ();
 		iTween.ValueTo (gameObject, 
 			iTween.Hash ("from", 0, "to", mineFC.cage, "onupdate", "energyBarSize", "easetype", iTween.EaseType.easeOutQuint));
 		// The shield bar exists only when the profile has a shield; otherwise the shield methods
 		// have no bar to resize.
 		if (PlayerController.myProfile.shield) {
-			marker = Instantiate (pBar) as GameObject;
-			shieldBar = marker.GetComponent<GUITexture> ();
+			barObject = Instantiate (pBar) as GameObject;
+			shieldBar = barObject.GetComponent<GUITexture> ();
 			iTween.ValueTo (gameObject, 
 				iTween.Hash ("from", 0, "to", shieldUpgrade.energy, "onupdate", "shieldBarSize", "easetype", iTween.EaseType.easeOutQuint));
 		}
@@ -234,7 +234,7 @@ public class InfoGUI : Photon.MonoBehaviour
 				pingInfo.color = Color.white;
 			}
 			
-			link = string.Empty;
+			enemiesText = string.Empty;
 			foreach (DictionaryEntry p in gameManager.enemiesVal) {
 				enemyData = (object[])p.Value;
 				enemyFireControl = (FireControl)enemyData [0];
@@ -244,16 +244,16 @@ public class InfoGUI : Photon.MonoBehaviour
 				if (enemyName.Length > 8) {
 					enemyName = enemyName.Substring (0, 8);
 				}
-				level = string.Empty;
+				hitPointsBar = string.Empty;
 
 				// Each remaining hit point of the enemy is shown as one bar character.
 				for (int i = 0; i < enemyFireControl.hitPoints; i++) {
-					level += "|";
+					hitPointsBar += "|";
 				}
-				link += enemyName + " " + level + "\n";
+				enemiesText += enemyName + " " + hitPointsBar + "\n";
 			}
 
-			infoText.text = link;
+			infoText.text = enemiesText;
 			// The labels refresh twice a second, not every frame.
 			yield return new WaitForSeconds (0.5f);
 		} 

@@ -331,8 +331,8 @@ public class MenuManager : MonoBehaviour {
 		if (Input.GetKeyDown("escape")) {
 			// From game over, escape goes straight to the user menu (5) rather than back, because
 			// the previous screen was a loading screen.
-			if (menuStatus == 15) {
-				GoToMenu(5);
+			if (menuStatus == MENU_STATUSES.gameresults) {
+				GoToMenu(MENU_STATUSES.battleSelectGameMode);
 			} else {
 				GoToBack();
 			}
@@ -802,7 +802,7 @@ public class MenuManager : MonoBehaviour {
 	}
 	
 	public static void StartTraining(int waveNum) {
-		_networkController.stopAliens(waveNum);
+		_networkController.StartAliensGame(waveNum);
 	}
 	
 	public static void SetPhotonRegion(CloudRegionCode regionCode) {

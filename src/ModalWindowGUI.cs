@@ -139,7 +139,7 @@ public class ModalWindowGUI : MonoBehaviour {
 		{
 			if (MenuManager.playerAuthVal)
 			{
-				MenuManager.GoToMenu(5);
+				MenuManager.GoToMenu(MENU_STATUSES.battleSelectGameMode);
 			}
 			else
 			{
@@ -235,7 +235,7 @@ public class ModalWindowGUI : MonoBehaviour {
 		
 		if (GUILayout.Button("OK").Play(MenuGUI.bleep))
 		{
-			MenuManager.GoToMenu(5);
+			MenuManager.GoToMenu(MENU_STATUSES.battleSelectGameMode);
 		}
 		
 		GUILayout.FlexibleSpace();

@@ -45,7 +45,7 @@ public class NetworkController : Photon.MonoBehaviour
 		wsInvoker.getAppConfigs("app");
 		while (!UsageStatistics.reqCompletedVal)
 		{
-			if (UsageStatistics.execTimeSecVal > 25)
+			if (UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)
 			{
 				UsageStatistics.resetReqStatus();
 				UsageStatistics.stringWSResponseBuffer = "timeout";
@@ -113,7 +113,7 @@ public class NetworkController : Photon.MonoBehaviour
 		}
 		else if (PlayerController.isAuth)
 		{
-			MenuManager.GoToMenu(5);
+			MenuManager.GoToMenu(MENU_STATUSES.battleSelectGameMode);
 		}
 		else
 		{
@@ -421,7 +421,7 @@ public class NetworkController : Photon.MonoBehaviour
 	/// Starts the training at the wave chosen on list 13, in the arena chosen on 31 (its level is kept
 	/// in expectedCustomRoomProperties); the scene is built again because endGame destroyed it.
 	/// </summary>
-	public void stopAliens(int waveNum)
+	public void StartAliensGame(int waveNum)
 	{
 		enableScript.gameWithAIFlag = false;
 		enableScript.initScene((string)expectedCustomRoomProperties["level"]);
@@ -433,7 +433,7 @@ public class NetworkController : Photon.MonoBehaviour
 	/// <summary>
 	/// The bots fight offline on the arena of the room, which is left so that nobody waits in it.
 	/// </summary>
-	public void stopAliensAI()
+	public void StartAIGame()
 	{
 		string level = (string)PhotonNetwork.room.customProperties["level"];
 		expectedCustomRoomProperties["level"] = level;

@@ -11,9 +11,9 @@ internal class RocketCommonUtils
 		if (!xmlString.Contains (tagBegin)) {
 			return null;
 		}
-		string preTag = xmlString.Split (new string[]{tagBegin}, StringSplitOptions.None) [1];
+		string afterTagBegin = xmlString.Split (new string[]{tagBegin}, StringSplitOptions.None) [1];
 		string tagEnd = "</" + tagName + ">";
-		string content = preTag.Split (new string[]{tagEnd}, StringSplitOptions.None) [0];
+		string content = afterTagBegin.Split (new string[]{tagEnd}, StringSplitOptions.None) [0];
 		return content;
 	}
 	

@@ -48,7 +48,7 @@ public class SelectionGUI : MonoBehaviour {
 		if(SelectionManager.itemAvailableVal){
 			string label = "SELECT";
 			// In group 100 the owned-item button reads BACK but still calls Select.
-			if(SelectionManager.idGroupVal == 100){
+			if(SelectionManager.idGroupVal == SelectionManager.PERKS_ID_GROUP){
 				label = "BACK";	
 			}
 			if(GUILayout.Button(label).Play(MenuGUI.bleep)){

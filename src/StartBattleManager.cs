@@ -44,7 +44,7 @@ public class StartBattleManager : MonoBehaviour {
         // Only the master client starts the match, so other clients just count down.
         if(PhotonNetwork.isMasterClient) {
             if(playWithAI) {
-                MenuManager.networkControllerVal.stopAliensAI();
+                MenuManager.networkControllerVal.StartAIGame();
             } else {
                 MenuManager.networkControllerVal.StartOnlineGame();
             }

@@ -33,7 +33,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                 
@@ -88,7 +88,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                
@@ -144,7 +144,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                
@@ -191,7 +191,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                 
@@ -246,7 +246,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                 
@@ -313,7 +313,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                
@@ -364,7 +364,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                
@@ -419,7 +419,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                
@@ -466,7 +466,7 @@ public sealed class WSController
     	
         while(!UsageStatistics.reqCompletedVal)
         {
-            if(UsageStatistics.execTimeSecVal > 25)  
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.resetReqStatus();
                
@@ -629,7 +629,7 @@ public sealed class WSController
     	
         while(!(bool)UsageStatistics.reqCompletedBuffer[timestamp])
         {
-            if(UsageStatistics.execTimeSecBuffer(timestamp) > 25)  
+            if(UsageStatistics.execTimeSecBuffer(timestamp) > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.wsResponseBuffer[timestamp] = "timeout";
                 
@@ -668,7 +668,7 @@ public sealed class WSController
     	
         while(!(bool)UsageStatistics.reqCompletedBuffer[timestamp])
         {
-            if(UsageStatistics.execTimeSecBuffer(timestamp) > 25)  
+            if(UsageStatistics.execTimeSecBuffer(timestamp) > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.wsResponseBuffer[timestamp] = "timeout";
                 
@@ -724,7 +724,7 @@ public sealed class WSController
     	
         while(!(bool)UsageStatistics.reqCompletedBuffer[timestamp])
         {
-            if(UsageStatistics.execTimeSecBuffer(timestamp) > 25)  
+            if(UsageStatistics.execTimeSecBuffer(timestamp) > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.wsResponseBuffer[timestamp] = "timeout";
                 
@@ -776,7 +776,7 @@ public sealed class WSController
     	
         while(!(bool)UsageStatistics.reqCompletedBuffer[timestamp])
         {
-            if(UsageStatistics.execTimeSecBuffer(timestamp) > 25)  
+            if(UsageStatistics.execTimeSecBuffer(timestamp) > RocketConfigParams.MAX_WS_CALL_TIME)  
             {
                 UsageStatistics.wsResponseBuffer[timestamp] = "timeout";
 

@@ -108,7 +108,7 @@ class WSInvoker
         WWW stampWWW = getoperationstamp();
         while(!stampWWW.isDone)
         {
-            if(UsageStatistics.execTimeSecVal > 25)
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)
             {
                 stampWWW.Dispose();
                 stampWWW = null;
@@ -265,7 +265,7 @@ class WSInvoker
         WWW stampWWW = getoperationstamp();
         while(!stampWWW.isDone)
         {
-            if(UsageStatistics.execTimeSecVal > 25)
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)
             {
                 stampWWW.Dispose();
                 stampWWW = null;
@@ -439,7 +439,7 @@ class WSInvoker
         WWW stampWWW = getoperationstamp();
         while(!stampWWW.isDone)
         {
-            if(UsageStatistics.execTimeSecBuffer(timestamp) > 25)
+            if(UsageStatistics.execTimeSecBuffer(timestamp) > RocketConfigParams.MAX_WS_CALL_TIME)
             {
                 stampWWW.Dispose();
                 stampWWW = null;
@@ -496,7 +496,7 @@ class WSInvoker
         WWW stampWWW = getoperationstamp();
         while(!stampWWW.isDone)
         {
-            if(UsageStatistics.execTimeSecVal > 25)
+            if(UsageStatistics.execTimeSecVal > RocketConfigParams.MAX_WS_CALL_TIME)
             {
                 stampWWW.Dispose();
                 stampWWW = null;
@@ -635,7 +635,7 @@ class WSInvoker
     /// <param name="message">Message.</param>
     public void logRemoteException(string message)
     {
-        message = "<version>"+174+"</version> " + message;
+        message = "<version>"+RocketConfigParams.CURRENT_VERSION_VAL+"</version> " + message;
 		if(PlayerController.myProfile != null)
 		{
 	        if(PlayerController.myProfile.name.Length > 0)
@@ -681,7 +681,7 @@ class WSInvoker
         WWW stampWWW = getoperationstamp();
         while(!stampWWW.isDone)
         {
-            if(UsageStatistics.execTimeSecBuffer(timestamp) > 25)
+            if(UsageStatistics.execTimeSecBuffer(timestamp) > RocketConfigParams.MAX_WS_CALL_TIME)
             {
                 stampWWW.Dispose();
                 stampWWW = null;
@@ -700,10 +700,10 @@ class WSInvoker
             form.AddField("levelCompleted", levelCompleted);
             form.AddField("progressCompletedPercents", progressCompletedPercents);
             form.AddField("params", SysPath.G (stampWWW.text));
-            WWW updateScoreWWW = new WWW(url+"updateplayerlevelprogress", form);
-            yield return updateScoreWWW;
+            WWW updateProgressWWW = new WWW(url+"updateplayerlevelprogress", form);
+            yield return updateProgressWWW;
 
-            UsageStatistics.wsResponseBuffer.Add(timestamp, responseCode(updateScoreWWW.text));
+            UsageStatistics.wsResponseBuffer.Add(timestamp, responseCode(updateProgressWWW.text));
             UsageStatistics.finishAsync(timestamp);
         } else {
             // Is no authentic operation:
