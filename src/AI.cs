@@ -17,15 +17,15 @@ public class AI : SimpleFSM
 
 	private Quaternion lookDirection;
 
-	private string name;
+	private string playerName;
 
 	private bool fireUnlocked;
 
 	private void Awake()
 	{
-		GameObject gameObject = GameObject.Find("Code_game");
-		this.gameManager = gameObject.GetComponent<GameManager>();
-		this.aiGame = gameObject.GetComponent<AIGame>();
+		GameObject codeGame = GameObject.Find("Code_game");
+		this.gameManager = codeGame.GetComponent<GameManager>();
+		this.aiGame = codeGame.GetComponent<AIGame>();
 		this.fireControl = base.GetComponent<FireControl>();
 		this.itemTransform = base.transform;
 		this.itemRigidbody = base.rigidbody;
@@ -34,8 +34,8 @@ public class AI : SimpleFSM
 
 	private void Start()
 	{
-		this.name = base.GetComponent<Ship>().profile.name;
-		this.gameManager.addEnemy(this.name, base.gameObject);
+		this.playerName = base.GetComponent<Ship>().profile.name;
+		this.gameManager.addEnemy(this.playerName, base.gameObject);
 		this.Init();
 	}
 
@@ -90,30 +90,30 @@ public class AI : SimpleFSM
 		{
 			if (this.moveDirection.magnitude < 1f)
 			{
-				this.itemRigidbody.AddForce(this.itemTransform.forward * Time.deltaTime * (float)RocketConfigParams.thrustVal * this.moveDirection.magnitude);
+				this.itemRigidbody.AddForce(this.itemTransform.forward * Time.deltaTime * RocketConfigParams.thrustVal * this.moveDirection.magnitude);
 			}
 			else
 			{
-				this.itemRigidbody.AddForce(this.itemTransform.forward * Time.deltaTime * (float)RocketConfigParams.thrustVal);
+				this.itemRigidbody.AddForce(this.itemTransform.forward * Time.deltaTime * RocketConfigParams.thrustVal);
 			}
 		}
 	}
 
 	public void Hit(string attackerName)
 	{
-		FireControl fireControl;
+		FireControl attackerFireControl;
 		// The attacker is the local player or an entry in enemiesVal, whose first element is its
 		// FireControl.
 		if (PlayerController.myProfile.name == attackerName)
 		{
-			fireControl = this.gameManager.myShipFireControlVal;
+			attackerFireControl = this.gameManager.myShipFireControlVal;
 		}
 		else
 		{
-			object[] array = (object[])this.gameManager.enemiesVal[attackerName];
-			fireControl = (FireControl)array[0];
+			object[] enemyData = (object[])this.gameManager.enemiesVal[attackerName];
+			attackerFireControl = (FireControl)enemyData[0];
 		}
-		fireControl.hits++;
+		attackerFireControl.hits++;
 		this.fireControl.hitPoints--;
 		this.fireControl.renderDamage(this.fireControl.hitPoints);
 		// At zero or below the ship explodes; further hits keep lowering hitPoints.
@@ -136,15 +136,15 @@ public class AI : SimpleFSM
 		Debug.Log(this.fireControl.shell.GetComponentInChildren<Exploder.ExploderObject>());
 		this.fireControl.shell.GetComponentInChildren<Exploder.ExploderObject>().Explode();
 		// Children tagged Exploder stay active so their fragments remain visible.
-		foreach (Transform transform in this.fireControl.shell.transform)
+		foreach (Transform child in this.fireControl.shell.transform)
 		{
-			if (transform.tag != "Exploder")
+			if (child.tag != "Exploder")
 			{
-				transform.gameObject.SetActive(false);
+				child.gameObject.SetActive(false);
 			}
 		}
-		this.gameManager.downPlayerLive(this.name);
-		this.aiGame.EndAI(this.name, killerName);
+		this.gameManager.downPlayerLive(this.playerName);
+		this.aiGame.EndAI(this.playerName, killerName);
 		// Destruction is delayed one second to let the explosion play.
 		base.Invoke("DestroyObj", 1f);
 	}

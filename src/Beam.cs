@@ -27,14 +27,13 @@ public class Beam : Photon.MonoBehaviour {
     private void OnPhotonInstantiate(PhotonMessageInfo info)
     {
         // Get Instantiate data first.
-        object[] objs = photonView.instantiationData;
-        int temp = (int)objs[0];
-        GameObject go = PhotonView.Find(temp).gameObject;
-        FireControl shipFireControl = go.GetComponent<FireControl>();
+        int shipViewId = (int)photonView.instantiationData[0];
+        GameObject shipObject = PhotonView.Find(shipViewId).gameObject;
+        FireControl shipFireControl = shipObject.GetComponent<FireControl>();
         shipFireControl.activeGun.beamStarter();
 
-        itemTransform.position = go.transform.position;
-        StartSetup(go);
+        itemTransform.position = shipObject.transform.position;
+        StartSetup(shipObject);
     }
 
     public void StartSetup(GameObject shipGo)

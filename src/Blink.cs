@@ -12,18 +12,18 @@ public class Blink : MonoBehaviour
 
 	public float maxIntensity = 4f;
 
-	private float random;
+	private float noiseRow;
 
 	private void Start()
 	{
 		this.light = base.GetComponent<Light>();
 		// A random row per instance keeps several lights from flickering together.
-		this.random = UnityEngine.Random.Range(0f, 65535f);
+		this.noiseRow = UnityEngine.Random.Range(0f, 65535f);
 	}
 
 	private void Update()
 	{
-		float t = Mathf.PerlinNoise(this.random, Time.time);
+		float t = Mathf.PerlinNoise(this.noiseRow, Time.time);
 		this.light.intensity = Mathf.Lerp(this.minIntensity, this.maxIntensity, t);
 	}
 }

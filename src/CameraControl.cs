@@ -20,7 +20,7 @@ public class CameraControl : MonoBehaviour
 
 	private float minDistance;
 
-	private GameObject go;
+	private GameObject alien;
 
 	private Transform itemTransform;
 
@@ -68,9 +68,9 @@ public class CameraControl : MonoBehaviour
 	private float checkMinDistanceToEnemy()
 	{
 		this.minDistance = 0f;
-		foreach (DictionaryEntry dictionaryEntry in this.gameManager.enemiesVal)
+		foreach (DictionaryEntry enemyEntry in this.gameManager.enemiesVal)
 		{
-			this.enemyData = (object[])dictionaryEntry.Value;
+			this.enemyData = (object[])enemyEntry.Value;
 			// Enemy entries are arrays whose second element is the Transform.
 			this.enemyTransform = (Transform)this.enemyData[1];
 			this.distance = Vector3.Distance(this.gameManager.myShipTransformVal.position, this.enemyTransform.position);
@@ -83,10 +83,10 @@ public class CameraControl : MonoBehaviour
 		// Aliens count only in waves mode.
 		if (this.gameManager.gameMode == "waves")
 		{
-			foreach (DictionaryEntry dictionaryEntry2 in this.gameManager.aliensVal)
+			foreach (DictionaryEntry alienEntry in this.gameManager.aliensVal)
 			{
-				this.go = (GameObject)dictionaryEntry2.Value;
-				this.distance = Vector3.Distance(this.gameManager.myShipTransformVal.position, this.go.transform.position);
+				this.alien = (GameObject)alienEntry.Value;
+				this.distance = Vector3.Distance(this.gameManager.myShipTransformVal.position, this.alien.transform.position);
 				if (this.minDistance == 0f || this.minDistance > this.distance)
 				{
 					this.minDistance = this.distance;

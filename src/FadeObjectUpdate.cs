@@ -9,8 +9,8 @@ class FadeObjectUpdate : FadeObject {
 	/// Sets only the alpha channel of the GUITexture colour and leaves RGB untouched.
 	/// </summary>
 	protected override void FadeTo (float AlphaValue) {
-		Color temp = GetComponent<GUITexture> ().color;
-		temp.a = AlphaValue;
-		GetComponent<GUITexture> ().color = temp;
+		Color color = GetComponent<GUITexture> ().color;
+		color.a = AlphaValue;
+		GetComponent<GUITexture> ().color = color;
 	}
 }

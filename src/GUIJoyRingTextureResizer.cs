@@ -50,16 +50,16 @@ public class GUIJoyRingTextureResizer : MonoBehaviour {
 		_originalPixelInsetY = _guiTextureRef.pixelInset.y;
 
 		// Adjust pixel inset relative to current screen resolution.
-		float l_multiplied = Screen.height * _baseHeightInverted;
+		float scale = Screen.height * _baseHeightInverted;
 
 		// Centre formula: with joyX 0, joyW 200 and a ring 100 wide, x is (0+100-50)=50, which
 		// becomes 75 on a 1200-high screen.
 		_guiTextureRef.pixelInset = new Rect 
 		(
-			(joyX+joyW/2-_originalPixelInsetWidth/2)*l_multiplied,
-			(joyY+joyH/2-_originalPixelInsetHeight/2)*l_multiplied,
-			_originalPixelInsetWidth * l_multiplied,
-			_originalPixelInsetHeight * l_multiplied
+			(joyX+joyW/2-_originalPixelInsetWidth/2)*scale,
+			(joyY+joyH/2-_originalPixelInsetHeight/2)*scale,
+			_originalPixelInsetWidth * scale,
+			_originalPixelInsetHeight * scale
 		);
 	}
 }

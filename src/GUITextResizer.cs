@@ -37,16 +37,16 @@ public class GUITextResizer : MonoBehaviour {
 		_originalPixelOffsetY = _guiTextRef.pixelOffset.y;
 		
 		// Adjust pixel inset relative to current screen resolution.
-		float l_multiplied = Screen.height * _baseHeightInverted;
+		float scale = Screen.height * _baseHeightInverted;
 		
 		_guiTextRef.pixelOffset = new Vector2
 		(
-			_originalPixelOffsetX * l_multiplied,
-			_originalPixelOffsetY * l_multiplied
+			_originalPixelOffsetX * scale,
+			_originalPixelOffsetY * scale
 		);
 		
 		// The font size is rounded to whole points, so 14 on a 600-high screen becomes 10.5, which
 		// rounds to 10.
-		_guiTextRef.fontSize = Mathf.RoundToInt(_guiTextRef.fontSize * l_multiplied);
+		_guiTextRef.fontSize = Mathf.RoundToInt(_guiTextRef.fontSize * scale);
 	}
 }

@@ -43,16 +43,16 @@ public class GUITextureResizer : MonoBehaviour {
 		_originalPixelInsetY = _guiTextureRef.pixelInset.y;
 
 		// Adjust pixel inset relative to current screen resolution.
-		float l_multiplied = Screen.height * _baseHeightInverted;
+		float scale = Screen.height * _baseHeightInverted;
 
 		// Both position and size use the height factor only, so the aspect ratio of the texture is
 		// preserved.
 		_guiTextureRef.pixelInset = new Rect 
 		(
-			_originalPixelInsetX * l_multiplied,
-			_originalPixelInsetY * l_multiplied,
-			_originalPixelInsetWidth * l_multiplied,
-			_originalPixelInsetHeight * l_multiplied
+			_originalPixelInsetX * scale,
+			_originalPixelInsetY * scale,
+			_originalPixelInsetWidth * scale,
+			_originalPixelInsetHeight * scale
 		);
 	}
 }

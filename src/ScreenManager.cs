@@ -32,7 +32,7 @@ public class ScreenManager : MonoBehaviour
 		float aspect = ((float)Screen.width) / ((float)Screen.height);
 		// Example: a 1280x800 screen gives aspect 1.6 and height 1200; 1920x1080 gives aspect
 		// about 1.78 and height 1080.
-		height = Mathf.RoundToInt((float)BASE_WIDTH / aspect);
+		height = Mathf.RoundToInt(BASE_WIDTH / aspect);
     }
 	
 	public static void AutoResize()

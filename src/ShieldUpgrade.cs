@@ -35,15 +35,15 @@ public class ShieldUpgrade : MonoBehaviour
 	{
 		// Starts with full energy on each Awake.
 		this.energy = this.energyLimit;
-		GameObject gameObject = GameObject.Find("ShieldBtn");
-		if (gameObject != null)
+		GameObject shieldButtonObject = GameObject.Find("ShieldBtn");
+		if (shieldButtonObject != null)
 		{
-			this.shieldButton = gameObject.GetComponent<GUITexture>();
+			this.shieldButton = shieldButtonObject.GetComponent<GUITexture>();
 			this.buttonColor = this.shieldButton.color;
 		}
-		GameObject gameObject2 = GameObject.Find("Code_game");
-		this.infoGUI = gameObject2.GetComponent<InfoGUI>();
-		this.gameManager = gameObject2.GetComponent<GameManager>();
+		GameObject codeGame = GameObject.Find("Code_game");
+		this.infoGUI = codeGame.GetComponent<InfoGUI>();
+		this.gameManager = codeGame.GetComponent<GameManager>();
 		this.photonView = base.GetComponent<PhotonView>();
 	}
 
@@ -133,11 +133,11 @@ public class ShieldUpgrade : MonoBehaviour
 		this.shieldExist = true;
 		if (!this.gameManager.isOfflineMode)
 		{
-			object[] parametrs = new object[]
+			object[] instantiationData = new object[]
 			{
 				this.photonView.viewID
 			};
-			this.activeShield = PhotonNetwork.Instantiate("Shield", base.transform.position, Quaternion.identity, 0, parametrs);
+			this.activeShield = PhotonNetwork.Instantiate("Shield", base.transform.position, Quaternion.identity, 0, instantiationData);
 		}
 		else
 		{

@@ -18,9 +18,9 @@ public class Ship : MonoBehaviour
 		this.itemTransform = base.transform;
 		this.itemRigidbody = base.rigidbody;
 		// Set in Awake so physics uses configured values before the first FixedUpdate.
-		this.itemRigidbody.mass = (float)RocketConfigParams.massVal;
-		this.itemRigidbody.drag = (float)RocketConfigParams.dragVal;
-		this.itemRigidbody.angularDrag = (float)RocketConfigParams.angularDragVal;
+		this.itemRigidbody.mass = RocketConfigParams.massVal;
+		this.itemRigidbody.drag = RocketConfigParams.dragVal;
+		this.itemRigidbody.angularDrag = RocketConfigParams.angularDragVal;
 	}
 
 	private void Start()

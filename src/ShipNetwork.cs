@@ -31,22 +31,21 @@ public class ShipNetwork : Photon.MonoBehaviour
     /// Offline counterpart of OnPhotonInstantiate: the ship is always local and network smoothing
     /// is turned off because nothing is received.
     /// </summary>
-    public void offlineInit(object[] objs)
+    public void offlineInit(object[] playerData)
     {
         Instantiate(respawnEffect, itemTransform.position, Quaternion.identity);
 
         local = true;
         networkRigidbody.enabled = false;
 
-        ship.profile = PlayerController.convertObjArrayToPlayerProfile(objs);
+        ship.profile = PlayerController.convertObjArrayToPlayerProfile(playerData);
         ShipProfile shipProfile = (ShipProfile)RocketConfigParams.shipConfigsList[ship.profile.shipIdVal];
 
         // An id missing from shipConfigsList cannot be built, so the state is reported remotely
         // and the game is ended rather than left with a half-made ship.
         if (shipProfile == null)
         {
-            WSInvoker wsInvoker = new WSInvoker();
-            wsInvoker.logRemoteException("xBug (ShipNetwork.offlineInit) - PlayerName: " + PlayerController.myProfile.name + "shipIdVal: " + ship.profile.shipIdVal + "\n rocketsXml:" + RocketConfigParams.rocketsXml);
+            new WSInvoker().logRemoteException("xBug (ShipNetwork.offlineInit) - PlayerName: " + PlayerController.myProfile.name + "shipIdVal: " + ship.profile.shipIdVal + "\n rocketsXml:" + RocketConfigParams.rocketsXml);
             transform.Find("Code_enabler").GetComponent<EnableScript>().endGame();
         }
         else
@@ -70,8 +69,7 @@ public class ShipNetwork : Photon.MonoBehaviour
 
         if (shipProfile == null)
         {
-            WSInvoker wsInvoker = new WSInvoker();
-            wsInvoker.logRemoteException("xBug (ShipNetwork.OnPhotonInstantiate) - PlayerName: " + PlayerController.myProfile.name + "shipIdVal: " + ship.profile.shipIdVal + "\n rocketsXml:" + RocketConfigParams.rocketsXml);
+            new WSInvoker().logRemoteException("xBug (ShipNetwork.OnPhotonInstantiate) - PlayerName: " + PlayerController.myProfile.name + "shipIdVal: " + ship.profile.shipIdVal + "\n rocketsXml:" + RocketConfigParams.rocketsXml);
             transform.Find("Code_enabler").GetComponent<EnableScript>().endGame();
         }
         else
@@ -86,9 +84,9 @@ public class ShipNetwork : Photon.MonoBehaviour
     /// Reuses the offline setup and then clears local so Start leaves player input and camera off,
     /// handing control to the AI component.
     /// </summary>
-    public void AIofflineInit(object[] objs)
+    public void AIofflineInit(object[] playerData)
     {
-        offlineInit(objs);
+        offlineInit(playerData);
         local = false;
         tag = "AI";
         ai.enabled = true;
@@ -130,7 +128,7 @@ public class ShipNetwork : Photon.MonoBehaviour
         model.renderer.material.color = hsbColor.ToColor();
         beacon.light.color = hsbColor.ToColor();
 
-        BoxCollider boxCollider = (BoxCollider)GetComponent<BoxCollider>();
+        BoxCollider boxCollider = GetComponent<BoxCollider>();
 
         setupInsignia(profile, hsbColor);
         

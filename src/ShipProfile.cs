@@ -68,11 +68,11 @@ class ShipProfile{
     /// Lists only id, type, thrust and mass after the default type name.
     /// </summary>
     public override string ToString(){
-        string toString = String.Empty;
-        toString = toString + "\nid : " + id;
-        toString = toString + "\ntype : " + shipType;
-        toString = toString + "\nthrust : " + thrust;
-        toString = toString + "\nmass : " + mass;
-        return base.ToString() + toString;
+        string details = String.Empty;
+        details = details + "\nid : " + id;
+        details = details + "\ntype : " + shipType;
+        details = details + "\nthrust : " + thrust;
+        details = details + "\nmass : " + mass;
+        return base.ToString() + details;
     }
 }

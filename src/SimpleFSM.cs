@@ -219,10 +219,10 @@ public class SimpleFSM : MonoBehaviour
 
     protected bool IsInCurrentRange(Vector3 pos)
     {
-        float xPos = Mathf.Abs(pos.x - transform.position.x);
-        float zPos = Mathf.Abs(pos.z - transform.position.z);      
+        float xDistance = Mathf.Abs(pos.x - transform.position.x);
+        float zDistance = Mathf.Abs(pos.z - transform.position.z);      
         
-        if (xPos <= 5 && zPos <= 5)
+        if (xDistance <= 5 && zDistance <= 5)
             return true;
 
         return false;
@@ -244,10 +244,10 @@ public class SimpleFSM : MonoBehaviour
     private void AimingCheck()
     {
         Vector3 dirToPoint = destPos - transform.position;
-        Vector3 dirFromAtoB = transform.forward;
-        float angleDirection = Vector3.Angle(dirToPoint, dirFromAtoB);
+        Vector3 forward = transform.forward;
+        float angleToTarget = Vector3.Angle(dirToPoint, forward);
 
-        if (angleDirection < aiProfile.accuracyAngle)
+        if (angleToTarget < aiProfile.accuracyAngle)
         {
             if (elapsedTime >= shootRate)
             {
@@ -274,9 +274,7 @@ public class SimpleFSM : MonoBehaviour
         // Time for a shot to cover the distance at beam speed plus this ship's speed; e.g. 60
         // units at 50 + 10 gives 1 s, so the target's position 1 s ahead is used.
         float displacementTime = distance / (RocketConfigParams.beamVelocityVal + transform.rigidbody.velocity.magnitude);
-        Vector3 target = playerTransform.position + (playerTransform.rigidbody.velocity * displacementTime);
-                
-        return target;
+        return playerTransform.position + (playerTransform.rigidbody.velocity * displacementTime);
     }
 
     private void OnDestroy(){

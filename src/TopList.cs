@@ -187,10 +187,8 @@ public class TopList : MonoBehaviour {
 					continue;
 				GUILayout.BeginArea(new Rect(20, (i)*rowHeight, Screen.width-40, rowHeight));
 				GUILayout.BeginHorizontal();
-					int cnt=i+1;
-					int whichFlag=topList[i].positionVal;
 					
-					GUILayout.Label (whichFlag.ToString(), positionStyle, GUILayout.Width (40), GUILayout.Height (rowHeight));
+					GUILayout.Label (topList[i].positionVal.ToString(), positionStyle, GUILayout.Width (40), GUILayout.Height (rowHeight));
 					
 					if (topList[i].poschangeVal!=0) {
 						if (topList[i].poschangeVal>0) {
@@ -250,11 +248,10 @@ public class TopList : MonoBehaviour {
 				mainMenu.menuStatusCode=8;
 				// Random matchmaking only into rooms whose type property is "all", capped at the
 				// configured player count.
-				ExitGames.Client.Photon.Hashtable matchProps=new ExitGames.Client.Photon.Hashtable()
+				NetworkController.expectedCustomRoomProperties=new ExitGames.Client.Photon.Hashtable()
 			            {
 							{"type", "all"}
 			            };
-				NetworkController.expectedCustomRoomProperties = matchProps;
 				
 				PhotonNetwork.JoinRandomRoom(NetworkController.expectedCustomRoomProperties, RocketConfigParams.maxNumPlayersInGameVal);
 			}

@@ -33,19 +33,15 @@ internal class UsageStatistics
 		get
 		{
 			UsageStatistics.execTime = System.DateTime.Now;
-			System.TimeSpan timeSpan = UsageStatistics.execTime - UsageStatistics.startTime;
 			// Whole seconds since the last start(), truncated, so 1.9 s reads as 1.
-			int seconds = (int)timeSpan.TotalSeconds;
-			return seconds;
+			return (int)(UsageStatistics.execTime - UsageStatistics.startTime).TotalSeconds;
 		}
 	}
 
 	public static int execTimeSecBuffer(long timestamp)
 	{
 		System.DateTime now = System.DateTime.Now;
-		System.TimeSpan timeSpan = now - (System.DateTime)UsageStatistics.startTimeBuffer[timestamp];
-		int seconds = (int)timeSpan.TotalSeconds;
-		return seconds;
+		return (int)(now - (System.DateTime)UsageStatistics.startTimeBuffer[timestamp]).TotalSeconds;
 	}
 
 	public static int maxCallTimeVal
@@ -84,33 +80,33 @@ internal class UsageStatistics
 	{
 		get
 		{
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
-			int num4 = 0;
+			int average = 0;
+			int sum = 0;
+			int count = 0;
+			int i = 0;
 			// Averages the recent window, leaving out any sample equal to the current max or min
 			// and any zero slot, so unfilled slots and extremes do not skew it. E.g. window {120,
 			// 80, 300, 0, 0} with min 80, max 300 gives 120.
-			while (num4 < UsageStatistics.averValues.Length)
+			while (i < UsageStatistics.averValues.Length)
 			{
-				if (UsageStatistics.averValues[num4] != UsageStatistics.maxCallTime && UsageStatistics.averValues[num4] != UsageStatistics.minCallTime && UsageStatistics.averValues[num4] > 0)
+				if (UsageStatistics.averValues[i] != UsageStatistics.maxCallTime && UsageStatistics.averValues[i] != UsageStatistics.minCallTime && UsageStatistics.averValues[i] > 0)
 				{
-					num2 += UsageStatistics.averValues[num4];
-					num3++;
+					sum += UsageStatistics.averValues[i];
+					count++;
 				}
-				num4++;
+				i++;
 			}
-			if (num3 != 0)
+			if (count != 0)
 			{
-				num = num2 / num3;
+				average = sum / count;
 			}
 			else
 			{
 				// Nothing qualified, so fall back to the midpoint; before any finish() minCallTime
 				// is still Int32.MaxValue, so this returns about 1073741823.
-				num = (UsageStatistics.minCallTime + UsageStatistics.maxCallTime) / 2;
+				average = (UsageStatistics.minCallTime + UsageStatistics.maxCallTime) / 2;
 			}
-			return num;
+			return average;
 		}
 	}
 
