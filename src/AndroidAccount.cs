@@ -10,11 +10,11 @@ public class AndroidAccount : MonoBehaviour {
 			// An empty name triggers a fresh lookup on every read, so devices without a Google
 			// account query the account manager each time.
 			if (accountName.Length == 0) {
-				AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaClass am = new AndroidJavaClass("android.accounts.AccountManager");
-				AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaClass accountManagerClass = new AndroidJavaClass("android.accounts.AccountManager");
+				AndroidJavaObject currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 				AndroidJavaObject app = currentActivity.Call<AndroidJavaObject> ("getApplication");
-				AndroidJavaObject manager = am.CallStatic<AndroidJavaObject> ("get", app);
+				AndroidJavaObject manager = accountManagerClass.CallStatic<AndroidJavaObject> ("get", app);
 				AndroidJavaObject accountsByType = manager.Call<AndroidJavaObject> ("getAccountsByType", "com.google");
 				AndroidJavaObject[] accounts = AndroidJNIHelper.ConvertFromJNIArray<AndroidJavaObject[]>(accountsByType.GetRawObject());
 				// Takes the first Google account only; the order comes from the account manager.

@@ -37,7 +37,7 @@ public class AvatarSelection : MonoBehaviour
   {
     WWW www = new WWW(url);
     yield return www;
-    avatarItem.renderer.material.mainTexture = (Texture) www.texture;
+    avatarItem.renderer.material.mainTexture = www.texture;
   }
 
   private void initList()
@@ -46,13 +46,13 @@ public class AvatarSelection : MonoBehaviour
     // apart. Listing stops at the first null profile.
     if (this.prefabsList.Count != 0)
       return;
-    int num = 0;
+    int index = 0;
     foreach (AvatarProfile avatarProfile in RocketConfigParams.avatarsVal)
     {
       if (avatarProfile != null)
       {
-        this.prefabsList.Add((object) num, (object) this.avatar);
-        ++num;
+        this.prefabsList.Add(index, this.avatar);
+        ++index;
       }
       else
         break;
@@ -64,24 +64,24 @@ public class AvatarSelection : MonoBehaviour
     this.initList();
     this.itemsGroup = new GameObject("avatars");
     this.itemsGroup.transform.position = this.previewPosition;
-    int num = 0;
-    foreach (DictionaryEntry prefabs in this.prefabsList)
+    int index = 0;
+    foreach (DictionaryEntry entry in this.prefabsList)
     {
-      GameObject original = (GameObject) prefabs.Value;
-      this.previewModel = UnityEngine.Object.Instantiate((UnityEngine.Object) original, this.previewPosition + new Vector3((float) (20 * num), 0.0f, 0.0f), this.previewRotation) as GameObject;
+      GameObject prefab = (GameObject) entry.Value;
+      this.previewModel = UnityEngine.Object.Instantiate(prefab, this.previewPosition + new Vector3(20 * index, 0.0f, 0.0f), this.previewRotation) as GameObject;
       this.previewModel.transform.parent = this.itemsGroup.transform;
-      this.StartCoroutine(this.LoadAvatarImage(RocketConfigParams.avatarsVal[num].urlVal, this.previewModel));
-      if (PlayerController.myProfile.experiencePointsVal < RocketConfigParams.avatarsVal[num].expointsVal)
+      this.StartCoroutine(this.LoadAvatarImage(RocketConfigParams.avatarsVal[index].urlVal, this.previewModel));
+      if (PlayerController.myProfile.experiencePointsVal < RocketConfigParams.avatarsVal[index].expointsVal)
         this.previewModel.renderer.material.shader = Shader.Find("Transparent/Diffuse");
       // Stored avatar ids are list index plus 501, matching the save on OK. If no entry matches,
       // currentNum keeps its earlier value.
-      if (num == PlayerController.myProfile.avatarId - 501)
-        this.currentNum = num;
-      ++num;
+      if (index == PlayerController.myProfile.avatarId - 501)
+        this.currentNum = index;
+      ++index;
     }
     // Shifts the row by -20 per slot so the selected item lands on previewPosition. For example,
     // index 3 moves the group by -60.
-    this.itemsGroup.transform.position = this.itemsGroup.transform.position + new Vector3((float) (-20 * this.currentNum), 0.0f, 0.0f);
+    this.itemsGroup.transform.position = this.itemsGroup.transform.position + new Vector3(-20 * this.currentNum, 0.0f, 0.0f);
   }
 
   private void OnEnable()
@@ -110,8 +110,8 @@ public class AvatarSelection : MonoBehaviour
     }
     else
     {
-      GUILayout.Label("Avatar not available yet\nYou need to reach XP " + (object) RocketConfigParams.avatarsVal[this.currentNum].expointsVal, this.mainMenu.redCenteredStyle, new GUILayoutOption[0]);
-      GUILayout.Label("Your EX: " + (object) PlayerController.myProfile.experiencePointsVal, this.mainMenu.centeredStyle, new GUILayoutOption[0]);
+      GUILayout.Label("Avatar not available yet\nYou need to reach XP " + RocketConfigParams.avatarsVal[this.currentNum].expointsVal, this.mainMenu.redCenteredStyle, new GUILayoutOption[0]);
+      GUILayout.Label("Your EX: " + PlayerController.myProfile.experiencePointsVal, this.mainMenu.centeredStyle, new GUILayoutOption[0]);
     }
     if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved)
     {
@@ -130,7 +130,7 @@ public class AvatarSelection : MonoBehaviour
       // round(-2.35) = -2, so index 2, which eases to x = -40; a row dragged right of the first
       // avatar gives a negative index.
       this.currentNum = (int) -Mathf.Round(this.itemsGroup.transform.position.x / 20f);
-      this.newPos = this.previewPosition - new Vector3((float) (20 * this.currentNum), 0.0f, 0.0f);
+      this.newPos = this.previewPosition - new Vector3(20 * this.currentNum, 0.0f, 0.0f);
       if (this.currentNum < 0)
       {
         // Lerp by deltaTime × 10 closes a fraction of the remaining gap each frame, about a sixth
@@ -140,14 +140,14 @@ public class AvatarSelection : MonoBehaviour
       }
       else if (this.currentNum > this.prefabsList.Count - 1)
       {
-        this.itemsGroup.transform.position = Vector3.Lerp(this.itemsGroup.transform.position, this.previewPosition - new Vector3((float) (20 * (this.prefabsList.Count - 1)), 0.0f, 0.0f), Time.deltaTime * 10f);
+        this.itemsGroup.transform.position = Vector3.Lerp(this.itemsGroup.transform.position, this.previewPosition - new Vector3(20 * (this.prefabsList.Count - 1), 0.0f, 0.0f), Time.deltaTime * 10f);
         this.currentNum = this.prevNum;
       }
       else
         this.itemsGroup.transform.position = Vector3.Lerp(this.itemsGroup.transform.position, this.newPos, Time.deltaTime * 10f);
     }
     // A destroyed group tests false, so the camera only moves while a row exists.
-    if ((bool) ((UnityEngine.Object) this.itemsGroup))
+    if (this.itemsGroup)
       this.mainCamera.transform.position = Vector3.Lerp(this.mainCamera.transform.position, new Vector3(0.0f, 70f, 0.0f), Time.deltaTime * 10f);
     GUILayout.Label(" ", new GUILayoutOption[1]
     {
@@ -156,7 +156,7 @@ public class AvatarSelection : MonoBehaviour
     if (SoundExtension.Play(GUILayout.Button("OK", new GUILayoutOption[0]), this.buttonClip) || Input.GetKey("escape"))
     {
       this.mainMenu.menuStatusCode = 3;
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.itemsGroup);
+      UnityEngine.Object.Destroy(this.itemsGroup);
       // A locked avatar is never saved, but the profile is still sent with the previous id.
       if (PlayerController.myProfile.experiencePointsVal >= RocketConfigParams.avatarsVal[this.currentNum].expointsVal)
         PlayerController.myProfile.avatarId = this.currentNum + 501;
@@ -169,13 +169,13 @@ public class AvatarSelection : MonoBehaviour
   public void refreshGroup()
   {
     // Rebuilding re-checks which avatars are dimmed.
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.itemsGroup);
+    UnityEngine.Object.Destroy(this.itemsGroup);
     this.initGroup();
   }
 
   public void renderSelectionArrowsButtons()
   {
-    if (SoundExtension.Play(GUI.Button(new Rect((float) (Screen.width - 128), (float) (Screen.height / 2 - 62), 128f, 128f), string.Empty, this.mainMenu.rightArrowBtnStyle), this.buttonClip))
+    if (SoundExtension.Play(GUI.Button(new Rect(Screen.width - 128, Screen.height / 2 - 62, 128f, 128f), string.Empty, this.mainMenu.rightArrowBtnStyle), this.buttonClip))
     {
       // -420 × 0.05 moves the row 21 units, just over one 20-unit slot, so the snap rounds to the
       // neighbour. For example, x = -40 becomes -61, which is index 3.
@@ -183,7 +183,7 @@ public class AvatarSelection : MonoBehaviour
       this.itemsGroup.transform.Translate(Vector3.right * this.touchDeltaPositionX * this.speed, Space.World);
       this.drop = false;
     }
-    if (SoundExtension.Play(GUI.Button(new Rect(0.0f, (float) (Screen.height / 2 - 62), 128f, 128f), string.Empty, this.mainMenu.leftArrowBtnStyle), this.buttonClip))
+    if (SoundExtension.Play(GUI.Button(new Rect(0.0f, Screen.height / 2 - 62, 128f, 128f), string.Empty, this.mainMenu.leftArrowBtnStyle), this.buttonClip))
     {
       this.touchDeltaPositionX = 420f;
       this.itemsGroup.transform.Translate(Vector3.right * this.touchDeltaPositionX * this.speed, Space.World);

@@ -29,22 +29,22 @@ public abstract class BonusAbstract : Photon.MonoBehaviour
 
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("Code_game");
-		this.gameManager = gameObject.GetComponent<GameManager>();
-		this.bonusGenerator = gameObject.GetComponent<BonusGenerator>();
+		GameObject codeGame = GameObject.Find("Code_game");
+		this.gameManager = codeGame.GetComponent<GameManager>();
+		this.bonusGenerator = codeGame.GetComponent<BonusGenerator>();
 		this.gameManager.addBonus(this.bonusName, base.gameObject);
 	}
 
 	private void OnTriggerEnter(Collider other)
 	{
-		FireControl component = other.transform.GetComponent<FireControl>();
-		if (component != null)
+		FireControl fireControl = other.transform.GetComponent<FireControl>();
+		if (fireControl != null)
 		{
 			// Online, only the client owning the touching ship sends the RPC, so one pickup
 			// produces one activation for everyone.
 			if (!this.gameManager.isOfflineMode)
 			{
-				this.PhotonActivate(component);
+				this.PhotonActivate(fireControl);
 			}
 			else
 			{
@@ -55,12 +55,12 @@ public abstract class BonusAbstract : Photon.MonoBehaviour
 
 	private void PhotonActivate(FireControl target)
 	{
-		PhotonView photonView = target.photonView;
-		if (photonView.isMine)
+		PhotonView targetView = target.photonView;
+		if (targetView.isMine)
 		{
 			this.photonView.RPC("SyncActivate", PhotonTargets.All, new object[]
 			{
-				photonView.viewID
+				targetView.viewID
 			});
 		}
 	}
@@ -81,8 +81,8 @@ public abstract class BonusAbstract : Photon.MonoBehaviour
 	public void SyncActivate(int viewID)
 	{
 		this.SwitchOffObject();
-		PhotonView photonView = PhotonView.Find(viewID);
-		this.Action(photonView.gameObject);
+		PhotonView targetView = PhotonView.Find(viewID);
+		this.Action(targetView.gameObject);
 		if (PhotonNetwork.isMasterClient)
 		{
 			this.bonusGenerator.RespawnBonus(this.bonusName);
@@ -100,8 +100,8 @@ public abstract class BonusAbstract : Photon.MonoBehaviour
 		this.shine.active = false;
 		this.rings.enabled = false;
 		this.gameManager.removeBonus(this.bonusName);
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.message, base.transform.position, Quaternion.identity) as GameObject;
-		gameObject.transform.GetChild(0).GetComponent<TextMesh>().text = this.bonusActivationText;
+		GameObject messageObject = UnityEngine.Object.Instantiate(this.message, base.transform.position, Quaternion.identity) as GameObject;
+		messageObject.transform.GetChild(0).GetComponent<TextMesh>().text = this.bonusActivationText;
 	}
 
 	protected abstract void Action(GameObject go);

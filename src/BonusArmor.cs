@@ -22,11 +22,11 @@ public class BonusArmor : BonusAbstract
 	protected override void Action(GameObject go)
 	{
 		base.audio.Play();
-		FireControl component = go.GetComponent<FireControl>();
+		FireControl fireControl = go.GetComponent<FireControl>();
 		// Number of hit points restored, e.g. limit 5 and current 2 gives 3, passed to
 		// reinitLives.
-		int num = component.hitPointsLimit - component.hitPoints;
-		component.hitPoints = component.hitPointsLimit;
-		component.reinitLives(num);
+		int restored = fireControl.hitPointsLimit - fireControl.hitPoints;
+		fireControl.hitPoints = fireControl.hitPointsLimit;
+		fireControl.reinitLives(restored);
 	}
 }

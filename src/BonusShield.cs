@@ -31,19 +31,19 @@ public class BonusShield : BonusAbstract
 		{
 			if (PhotonNetwork.isMasterClient)
 			{
-				object[] parametrs = new object[]
+				object[] instantiationData = new object[]
 				{
 					go.GetPhotonView().viewID
 				};
-				PhotonNetwork.Instantiate("Shield", go.transform.position, Quaternion.identity, 0, parametrs);
+				PhotonNetwork.Instantiate("Shield", go.transform.position, Quaternion.identity, 0, instantiationData);
 			}
 		}
 		else
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.shieldPrefab, go.transform.position, Quaternion.identity) as GameObject;
-			gameObject.transform.parent = go.transform;
+			GameObject shield = UnityEngine.Object.Instantiate(this.shieldPrefab, go.transform.position, Quaternion.identity) as GameObject;
+			shield.transform.parent = go.transform;
 			// Position is set again after parenting so the shield sits exactly on the ship.
-			gameObject.transform.position = go.transform.position;
+			shield.transform.position = go.transform.position;
 		}
 	}
 }

@@ -40,20 +40,18 @@ public class Boosters : MonoBehaviour
 		// Repeated calls while the boosters run do not reset the emitters.
 		if (!this.boostersRunning)
 		{
-			ParticleEmitter[] array = this.childEmitters;
-			for (int i = 0; i < array.Length; i++)
+			foreach (ParticleEmitter emitter in this.childEmitters)
 			{
-				ParticleEmitter particleEmitter = array[i];
-				if (particleEmitter.name == "Smoke")
+				if (emitter.name == "Smoke")
 				{
 					if (this.smoke)
 					{
-						particleEmitter.emit = true;
+						emitter.emit = true;
 					}
 				}
 				else
 				{
-					particleEmitter.emit = true;
+					emitter.emit = true;
 				}
 			}
 			this.boostersRunning = true;
@@ -66,11 +64,9 @@ public class Boosters : MonoBehaviour
 	{
 		if (this.boostersRunning)
 		{
-			ParticleEmitter[] array = this.childEmitters;
-			for (int i = 0; i < array.Length; i++)
+			foreach (ParticleEmitter emitter in this.childEmitters)
 			{
-				ParticleEmitter particleEmitter = array[i];
-				particleEmitter.emit = false;
+				emitter.emit = false;
 			}
 			this.boostersRunning = false;
 		}

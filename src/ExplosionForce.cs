@@ -7,8 +7,7 @@ public class ExplosionForce : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	
-		var pos = transform.position;
-		Collider[] cols = Physics.OverlapSphere(pos, Radius);
+		Collider[] cols = Physics.OverlapSphere(transform.position, Radius);
 		foreach(Collider col in cols)
 		{
 			if(!col)

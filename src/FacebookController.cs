@@ -264,8 +264,8 @@ public class FacebookController {
 	public static void PublishAchievement(int id, string title, string description){
 		MenuManager.Loading();
 		// The cast assumes achievementsVal holds an AchievementProfile at this id.
-		AchievementProfile ap = (AchievementProfile)RocketConfigParams.achievementsVal[id];
-		FeedPicture = ap.iconVal;
+		AchievementProfile achievement = (AchievementProfile)RocketConfigParams.achievementsVal[id];
+		FeedPicture = achievement.iconVal;
 		FeedLinkName = title;
 		FeedLinkDescription = description;
 		// Links the post to the player's public page on the game site.
@@ -288,11 +288,11 @@ public class FacebookController {
 		// Server auth only runs while no Facebook id is stored. Once LoginCallback sets it, this
 		// does nothing.
 		if (PlayerController.myProfile.facebookId == 0) {
-			// This local dispatcher shadows the static one, so the pending defaultHandler stays as
-			// it is.
-			Dispatcher dispatcher = new Dispatcher();
-			dispatcher.wscHandler = WSAuthCallback;		
-			Coroutiner.StartCoroutine(WSController.Instance.AuthenticatePlayerByEmailSocial(dispatcher, PlayerController.myProfile));
+			// authDispatcher is separate from the static dispatcher, so the pending defaultHandler
+			// stays as it is.
+			Dispatcher authDispatcher = new Dispatcher();
+			authDispatcher.wscHandler = WSAuthCallback;		
+			Coroutiner.StartCoroutine(WSController.Instance.AuthenticatePlayerByEmailSocial(authDispatcher, PlayerController.myProfile));
 		}
 	}
 	

@@ -115,13 +115,13 @@ public class FireControl : Photon.MonoBehaviour
 	/// Online hit, run on every client so that all copies of the ship keep the same armour and
 	/// lives; only the owner reports its death and respawns or leaves the battle.
 	/// </summary>
-	public void Hit(PhotonView shipView, string playerName)
+	public void Hit(PhotonView attackerView, string attackerName)
 	{
 		if (hitPoints <= 0)
 		{
 			return;
 		}
-		FireControl shooter = shipView != null ? shipView.GetComponent<FireControl>() : null;
+		FireControl shooter = attackerView != null ? attackerView.GetComponent<FireControl>() : null;
 		if (shooter != null)
 		{
 			shooter.hits++;
@@ -136,7 +136,7 @@ public class FireControl : Photon.MonoBehaviour
 		{
 			return;
 		}
-		if (playerName == PlayerController.myProfile.name)
+		if (attackerName == PlayerController.myProfile.name)
 		{
 			PlayerController.myProfile.killed++;
 		}
@@ -149,9 +149,9 @@ public class FireControl : Photon.MonoBehaviour
 			gameManager.removeEnemy(photonView.owner.name);
 			return;
 		}
-		ReportDeath(playerName, shooter);
+		ReportDeath(attackerName, shooter);
 		CountdownEffect message = Instantiate(gameManager.gameOverMessage) as CountdownEffect;
-		message.SetText("You were killed by " + playerName);
+		message.SetText("You were killed by " + attackerName);
 		if (gameManager.getPlayerLives(ship.profile.name) > 0)
 		{
 			infoGUI.destroyBars();
@@ -227,13 +227,13 @@ public class FireControl : Photon.MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Armour was restored by num (BonusArmor has already set hitPoints).
+	/// restored armour points were given back (BonusArmor has already set hitPoints).
 	/// </summary>
-	public void reinitLives(int num)
+	public void reinitLives(int restored)
 	{
 		if (IsMyShip())
 		{
-			infoGUI.LiveIncrease(num);
+			infoGUI.LiveIncrease(restored);
 		}
 		renderDamage(hitPoints);
 	}

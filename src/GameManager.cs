@@ -58,7 +58,7 @@ public class GameManager : MonoBehaviour {
 		if(!lives.ContainsKey(playerName)){
 			// Only the first call per name sets the starting lives, so a respawn does not refill
 			// them.
-			lives.Add(playerName,((int)RocketConfigParams.playerLivesVal));
+			lives.Add(playerName,RocketConfigParams.playerLivesVal);
 		}
 	}
 	public int getPlayerLives(string playerName){
@@ -78,10 +78,10 @@ public class GameManager : MonoBehaviour {
 	}
 	public void addEnemy(string key, GameObject go){
 		// Each entry is {FireControl, Transform}, so readers must cast both by index.
-		object[] ar = new UnityEngine.Object[2];
-		ar[0] = go.GetComponent<FireControl>();
-		ar[1] = go.transform;
-		enemies.Add(key, ar);		
+		object[] entry = new UnityEngine.Object[2];
+		entry[0] = go.GetComponent<FireControl>();
+		entry[1] = go.transform;
+		enemies.Add(key, entry);		
 		radar.addEnemyBlip(key);
 	}
 	public void removeEnemy(string key){
@@ -156,19 +156,19 @@ public class GameManager : MonoBehaviour {
 		//choose random position to spawn
 		Vector3 position = getSpawnPosition((string)PhotonNetwork.room.customProperties["level"]);
 		
-		object[] ar = PlayerController.convertPlayerProfileToObjArray(PlayerController.myProfile);
+		object[] profileData = PlayerController.convertPlayerProfileToObjArray(PlayerController.myProfile);
 		
 		myShip = PhotonNetwork.Instantiate(
 					"Player", 
 					position, 
 					Quaternion.identity,
 					0,
-					ar
+					profileData
 				);
 		setMyShip(myShip);
 		
-		CountdownEffect ce = Instantiate(gameOverMessage) as CountdownEffect;
-		ce.SetText("GO! GO! GO!");
+		CountdownEffect goMessage = Instantiate(gameOverMessage) as CountdownEffect;
+		goMessage.SetText("GO! GO! GO!");
 	}
 	
 	public Vector3 getSpawnPosition(string level){
@@ -191,13 +191,13 @@ public class GameManager : MonoBehaviour {
 		return position;
 	}
 	
-	private Vector3 circleEntry(int r, float a, float b){
+	private Vector3 circleEntry(int radius, float centerX, float centerZ){
 		float x;
 		float y;
 		do {
 			x = Random.Range(-worldSize, worldSize);
 			y = Random.Range(-worldSize, worldSize);	
-		} while((x - a) * (x - a) + (y - b)* (y - b) >= r * r);	
+		} while((x - centerX) * (x - centerX) + (y - centerZ)* (y - centerZ) >= radius * radius);	
 		return new Vector3(x, 0, y);
 	}
 	
@@ -206,7 +206,7 @@ public class GameManager : MonoBehaviour {
 		//choose random position to spawn
 		Vector3 position = getSpawnPosition((string)NetworkController.expectedCustomRoomProperties["level"]);
 		
-		object[] ar = PlayerController.convertPlayerProfileToObjArray(PlayerController.myProfile);
+		object[] profileData = PlayerController.convertPlayerProfileToObjArray(PlayerController.myProfile);
 		
 		myShip = Instantiate(
 					playerPrefab, 
@@ -214,7 +214,7 @@ public class GameManager : MonoBehaviour {
 					Quaternion.identity
 				) as GameObject;
 		
-		myShip.GetComponent<ShipNetwork>().offlineInit(ar);
+		myShip.GetComponent<ShipNetwork>().offlineInit(profileData);
 		setMyShip(myShip);
 	}
 	

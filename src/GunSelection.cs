@@ -29,11 +29,11 @@ public class GunSelection : MonoBehaviour
     // saved id is i + 201.
     GameObject[] guns = this.codeGame.GetComponent<GameManager>().guns;
     this.prefabsList = new Hashtable();
-    int num = 0;
-    foreach (GameObject gameObject in guns)
+    int gunIndex = 0;
+    foreach (GameObject gun in guns)
     {
-      this.prefabsList.Add((object) num, (object) gameObject.GetComponent<GunFire>().menuPrefab);
-      ++num;
+      this.prefabsList.Add(gunIndex, gun.GetComponent<GunFire>().menuPrefab);
+      ++gunIndex;
     }
   }
 
@@ -41,24 +41,24 @@ public class GunSelection : MonoBehaviour
   {
     this.itemsGroup = new GameObject("guns");
     this.itemsGroup.transform.position = this.previewPosition;
-    int num = 0;
+    int slot = 0;
     foreach (DictionaryEntry prefabs in this.prefabsList)
     {
-      // The Hashtable enumerates in no fixed order, so slot num takes the gun of key num.
-      GameObject original = (GameObject) this.prefabsList[(object) num];
-      this.previewModel = UnityEngine.Object.Instantiate((UnityEngine.Object) original, this.previewPosition + new Vector3((float) (20 * num), 0.0f, 0.0f), this.previewRotation) as GameObject;
+      // The Hashtable enumerates in no fixed order, so each slot takes the gun under the same key.
+      GameObject menuPrefab = (GameObject) this.prefabsList[slot];
+      this.previewModel = UnityEngine.Object.Instantiate(menuPrefab, this.previewPosition + new Vector3(20 * slot, 0.0f, 0.0f), this.previewRotation) as GameObject;
       this.previewModel.transform.parent = this.itemsGroup.transform;
       // A weapon unlocks by rank or by purchase. Either one removes the dimming.
-      if (PlayerController.myProfile.rank < RocketConfigParams.weaponsVal[num].minrankVal && !PlayerController.myProfile.isPurchased(RocketConfigParams.weaponsVal[num].idVal))
+      if (PlayerController.myProfile.rank < RocketConfigParams.weaponsVal[slot].minrankVal && !PlayerController.myProfile.isPurchased(RocketConfigParams.weaponsVal[slot].idVal))
         this.previewModel.renderer.material.shader = Shader.Find("Transparent/Diffuse");
       // Stored gun ids are list index plus 201, matching the save on OK. If none match, currentNum
       // keeps its earlier value.
-      if (num == PlayerController.myProfile.gunId - 201)
-        this.currentNum = num;
-      ++num;
+      if (slot == PlayerController.myProfile.gunId - 201)
+        this.currentNum = slot;
+      ++slot;
     }
     // Shifts the row by -20 per slot so the selected gun lands on previewPosition.
-    this.itemsGroup.transform.position = this.itemsGroup.transform.position + new Vector3((float) (-20 * this.currentNum), 0.0f, 0.0f);
+    this.itemsGroup.transform.position = this.itemsGroup.transform.position + new Vector3(-20 * this.currentNum, 0.0f, 0.0f);
   }
 
   private void OnEnable()
@@ -74,7 +74,7 @@ public class GunSelection : MonoBehaviour
       GUILayout.Label(RocketConfigParams.weaponsVal[this.currentNum].descriptionVal, this.mainMenu.blueCenteredStyle, new GUILayoutOption[0]);
     }
     else
-      GUILayout.Label("Weapon not available yet\nYou need to reach rank " + (object) RocketConfigParams.weaponsVal[this.currentNum].minrankVal + " or buy", this.mainMenu.redCenteredStyle, new GUILayoutOption[0]);
+      GUILayout.Label("Weapon not available yet\nYou need to reach rank " + RocketConfigParams.weaponsVal[this.currentNum].minrankVal + " or buy", this.mainMenu.redCenteredStyle, new GUILayoutOption[0]);
     if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved)
     {
       // While dragging, the row follows the finger. Release or an arrow tap starts the snap.
@@ -90,7 +90,7 @@ public class GunSelection : MonoBehaviour
       // The row sits at x = -20 × index, so index = -round(x / 20). For example, x = -47 gives
       // index 2, which eases to x = -40.
       this.currentNum = (int) -Mathf.Round(this.itemsGroup.transform.position.x / 20f);
-      this.newPos = this.previewPosition - new Vector3((float) (20 * this.currentNum), 0.0f, 0.0f);
+      this.newPos = this.previewPosition - new Vector3(20 * this.currentNum, 0.0f, 0.0f);
       if (this.currentNum < 0)
       {
         this.itemsGroup.transform.position = Vector3.Lerp(this.itemsGroup.transform.position, this.previewPosition, Time.deltaTime * 10f);
@@ -98,13 +98,13 @@ public class GunSelection : MonoBehaviour
       }
       else if (this.currentNum > this.prefabsList.Count - 1)
       {
-        this.itemsGroup.transform.position = Vector3.Lerp(this.itemsGroup.transform.position, this.previewPosition - new Vector3((float) (20 * (this.prefabsList.Count - 1)), 0.0f, 0.0f), Time.deltaTime * 10f);
+        this.itemsGroup.transform.position = Vector3.Lerp(this.itemsGroup.transform.position, this.previewPosition - new Vector3(20 * (this.prefabsList.Count - 1), 0.0f, 0.0f), Time.deltaTime * 10f);
         this.currentNum = this.prevNum;
       }
       else
         this.itemsGroup.transform.position = Vector3.Lerp(this.itemsGroup.transform.position, this.newPos, Time.deltaTime * 10f);
     }
-    if ((bool) ((UnityEngine.Object) this.itemsGroup))
+    if (this.itemsGroup)
       this.mainCamera.transform.position = Vector3.Lerp(this.mainCamera.transform.position, new Vector3(0.0f, 70f, 0.0f), Time.deltaTime * 10f);
     GUILayout.Label(" ", new GUILayoutOption[1]
     {
@@ -116,7 +116,7 @@ public class GunSelection : MonoBehaviour
     if (SoundExtension.Play(GUILayout.Button("OK", new GUILayoutOption[0]), this.buttonClip) || Input.GetKey("escape"))
     {
       this.mainMenu.menuStatusCode = 18;
-      UnityEngine.Object.Destroy((UnityEngine.Object) this.itemsGroup);
+      UnityEngine.Object.Destroy(this.itemsGroup);
       // A locked gun is never saved, but the profile is still sent with the previous id.
       if (PlayerController.myProfile.rank >= RocketConfigParams.weaponsVal[this.currentNum].minrankVal || PlayerController.myProfile.isPurchased(RocketConfigParams.weaponsVal[this.currentNum].idVal))
         PlayerController.myProfile.gunId = this.currentNum + 201;
@@ -128,13 +128,13 @@ public class GunSelection : MonoBehaviour
 
   public void refreshGroup()
   {
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.itemsGroup);
+    UnityEngine.Object.Destroy(this.itemsGroup);
     this.initGroup();
   }
 
   public void renderSelectionArrowsButtons()
   {
-    if (SoundExtension.Play(GUI.Button(new Rect((float) (Screen.width - 128), (float) (Screen.height / 2 - 62), 128f, 128f), string.Empty, this.mainMenu.rightArrowBtnStyle), this.buttonClip))
+    if (SoundExtension.Play(GUI.Button(new Rect(Screen.width - 128, Screen.height / 2 - 62, 128f, 128f), string.Empty, this.mainMenu.rightArrowBtnStyle), this.buttonClip))
     {
       // -420 × 0.05 moves the row 21 units, just over one 20-unit slot, so the snap lands on the
       // neighbour. For example, x = -40 becomes -61, which is index 3.
@@ -142,7 +142,7 @@ public class GunSelection : MonoBehaviour
       this.itemsGroup.transform.Translate(Vector3.right * this.touchDeltaPositionX * this.speed, Space.World);
       this.drop = false;
     }
-    if (SoundExtension.Play(GUI.Button(new Rect(0.0f, (float) (Screen.height / 2 - 62), 128f, 128f), string.Empty, this.mainMenu.leftArrowBtnStyle), this.buttonClip))
+    if (SoundExtension.Play(GUI.Button(new Rect(0.0f, Screen.height / 2 - 62, 128f, 128f), string.Empty, this.mainMenu.leftArrowBtnStyle), this.buttonClip))
     {
       this.touchDeltaPositionX = 420f;
       this.itemsGroup.transform.Translate(Vector3.right * this.touchDeltaPositionX * this.speed, Space.World);

@@ -172,14 +172,14 @@ public class InfoGUI : Photon.MonoBehaviour
 			iTween.Hash ("from", mineFC.hitPoints + 1, "to", mineFC.hitPoints, "onupdate", "liveBarSize", "easetype", iTween.EaseType.easeOutQuint));
 	}
 
-	public void LiveIncrease (int i)
+	public void LiveIncrease (int amount)
 	{
 		if (mineFC.hitPoints >= 3) {
 			iTween.ColorTo (liveBar.gameObject, 
 				iTween.Hash ("r", 0.5f, "g", 0.5f, "b", 0.5f, "time", 0.3f, "easetype", iTween.EaseType.easeOutQuint));
 		}
 		iTween.ValueTo (gameObject, 
-			iTween.Hash ("from", mineFC.hitPoints - i, "to", mineFC.hitPoints, "onupdate", "liveBarSize", "easetype", iTween.EaseType.easeOutQuint));
+			iTween.Hash ("from", mineFC.hitPoints - amount, "to", mineFC.hitPoints, "onupdate", "liveBarSize", "easetype", iTween.EaseType.easeOutQuint));
 	}
 
 	public void EnergyDown ()
@@ -194,10 +194,10 @@ public class InfoGUI : Photon.MonoBehaviour
 			iTween.Hash ("from", mineFC.cage - 1, "to", mineFC.cage, "onupdate", "energyBarSize", "easetype", iTween.EaseType.easeOutQuint));
 	}
 
-	public void EnergyIncrease (int i)
+	public void EnergyIncrease (int amount)
 	{
 		iTween.ValueTo (gameObject, 
-			iTween.Hash ("from", mineFC.cage - i, "to", mineFC.cage, "onupdate", "energyBarSize", "easetype", iTween.EaseType.easeOutQuint));
+			iTween.Hash ("from", mineFC.cage - amount, "to", mineFC.cage, "onupdate", "energyBarSize", "easetype", iTween.EaseType.easeOutQuint));
 	}
 
 	public void ShieldDown ()
@@ -212,10 +212,10 @@ public class InfoGUI : Photon.MonoBehaviour
 			iTween.Hash ("from", shieldUpgrade.energy - 1, "to", shieldUpgrade.energy, "onupdate", "shieldBarSize", "easetype", iTween.EaseType.easeOutQuint));
 	}
 
-	void ShieldIncrease (int i)
+	void ShieldIncrease (int amount)
 	{
 		iTween.ValueTo (gameObject, 
-			iTween.Hash ("from", shieldUpgrade.energy - i, "to", shieldUpgrade.energy, "onupdate", "shieldBarSize", "easetype", iTween.EaseType.easeOutQuint));
+			iTween.Hash ("from", shieldUpgrade.energy - amount, "to", shieldUpgrade.energy, "onupdate", "shieldBarSize", "easetype", iTween.EaseType.easeOutQuint));
 	}
 
 	IEnumerator UpdateGUILabels ()

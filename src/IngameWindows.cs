@@ -28,17 +28,17 @@ public class IngameWindows : MonoBehaviour {
 		}
 
 		if (startMultiplayerWindow) {
-			bool rooomOpened = false;
+			bool openRoomFound = false;
 			// The prompt is shown only while at least one open room is listed; otherwise the flag
 			// is cleared so it does not linger.
-			foreach (RoomInfo ri in PhotonNetwork.GetRoomList()) {
-				if (ri.open) {
-					rooomOpened = true;
+			foreach (RoomInfo room in PhotonNetwork.GetRoomList()) {
+				if (room.open) {
+					openRoomFound = true;
 					RenderWindowStartMultiplayer();
 					break;
 				}
 			}
-			if (!rooomOpened) {
+			if (!openRoomFound) {
 				startMultiplayerWindow = false;
 			}
 		}

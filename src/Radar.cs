@@ -40,44 +40,44 @@ public class Radar:MonoBehaviour
 
 	public void addAlienBlip (int id)
 	{
-		GameObject t_marker = Instantiate (enemyBlipPrefab) as GameObject;
+		GameObject blipObject = Instantiate (enemyBlipPrefab) as GameObject;
 		// Hashtable.Add throws if the id is already present; the remove methods other than
 		// removeEnemyBlip also throw on unknown keys.
-		aliensBlips.Add(id, t_marker.GetComponent<GUITexture>());
+		aliensBlips.Add(id, blipObject.GetComponent<GUITexture>());
 	}
 
 	public void addEnemyBlip (string key)
 	{
-		GameObject t_marker = Instantiate (enemyBlipPrefab) as GameObject;
-		enemiesBlips.Add(key, t_marker.GetComponent<GUITexture>());
+		GameObject blipObject = Instantiate (enemyBlipPrefab) as GameObject;
+		enemiesBlips.Add(key, blipObject.GetComponent<GUITexture>());
 	}
 
 	public void addBonusBlip (string key)
 	{
-		GameObject t_marker = Instantiate (bonusBlipPrefab) as GameObject;
-		bonusesBlips.Add(key, t_marker.GetComponent<GUITexture>());
+		GameObject blipObject = Instantiate (bonusBlipPrefab) as GameObject;
+		bonusesBlips.Add(key, blipObject.GetComponent<GUITexture>());
 	}
 
 	public void removeAlienBlip (int id)
 	{
-		GUITexture b =(GUITexture) aliensBlips[id];
-		Destroy(b.gameObject);
+		GUITexture blip =(GUITexture) aliensBlips[id];
+		Destroy(blip.gameObject);
 		aliensBlips.Remove(id);
 	}
 
 	public void removeEnemyBlip (string key)
 	{
 		if (enemiesBlips!=null && enemiesBlips.ContainsKey(key)) {
-			GUITexture b = (GUITexture)enemiesBlips [key];
-			Destroy (b.gameObject);
+			GUITexture blip = (GUITexture)enemiesBlips [key];
+			Destroy (blip.gameObject);
 			enemiesBlips.Remove (key);
 		}
 	}
 
 	public void removeBonusBlip (string key)
 	{
-		GUITexture b =(GUITexture) bonusesBlips[key];
-		Destroy(b.gameObject);
+		GUITexture blip =(GUITexture) bonusesBlips[key];
+		Destroy(blip.gameObject);
 		bonusesBlips.Remove(key);
 	}
 
@@ -106,8 +106,8 @@ public class Radar:MonoBehaviour
 	/// </summary>
 	void OnEnable ()
 	{
-		GameObject t_marker = Instantiate (playerBlipPrefab) as GameObject;
-		playerBlip = t_marker.GetComponent<GUITexture> ();
+		GameObject blipObject = Instantiate (playerBlipPrefab) as GameObject;
+		playerBlip = blipObject.GetComponent<GUITexture> ();
 		aliensBlips = new Hashtable ();
 		bonusesBlips = new Hashtable ();
 		enemiesBlips = new Hashtable ();
@@ -118,17 +118,17 @@ public class Radar:MonoBehaviour
 		removePlayerBlip ();
 		if (gameManager.gameMode == "waves") {
 			foreach(DictionaryEntry p in aliensBlips){
-				GUITexture b =(GUITexture) aliensBlips[p.Key];
-				Destroy(b.gameObject);
+				GUITexture blip =(GUITexture) aliensBlips[p.Key];
+				Destroy(blip.gameObject);
 			}
 		}
 		foreach(DictionaryEntry p in bonusesBlips){
-			GUITexture b =(GUITexture) bonusesBlips[p.Key];
-			Destroy(b.gameObject);
+			GUITexture blip =(GUITexture) bonusesBlips[p.Key];
+			Destroy(blip.gameObject);
 		}
 		foreach(DictionaryEntry p in enemiesBlips){
-			GUITexture b =(GUITexture) enemiesBlips[p.Key];
-			Destroy(b.gameObject);
+			GUITexture blip =(GUITexture) enemiesBlips[p.Key];
+			Destroy(blip.gameObject);
 		}
 	}
 

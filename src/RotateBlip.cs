@@ -11,7 +11,7 @@ public class RotateBlip : MonoBehaviour
 
 	void Start ()
 	{
-		// yShift is computed but not read in the shown code.
+		// yShift is computed but never read.
 		yShift = -0.15f * Screen.width * 2.539f /15.116f;
 	}
 
@@ -29,9 +29,9 @@ public class RotateBlip : MonoBehaviour
 		                     guiTexture.pixelInset.width, guiTexture.pixelInset.height);
 
 		// The matrix is restored afterwards so the rotation does not affect other GUI drawing.
-		Matrix4x4 temp = GUI.matrix;
+		Matrix4x4 savedMatrix = GUI.matrix;
 		GUIUtility.RotateAroundPivot (angle, mainRect.center);
 		GUI.DrawTexture (mainRect, guiTexture.texture);
-		GUI.matrix = temp;
+		GUI.matrix = savedMatrix;
 	}
 }

@@ -164,10 +164,10 @@ public class SelectionManager : MonoBehaviour {
     }
 
     private static void SetupAvatarItem(bool avaible, GameObject model, int index) {
-        int avatarIndex = index + idGroup + 1;
+        int avatarId = index + idGroup + 1;
         // The texture key must match the one used by ImageLoader.LoadImage in InitSelections
         // ("avatar" + id); if that download has not finished, the lookup may hold no texture.
-        model.renderer.material.mainTexture = (Texture2D)ImageLoader.textures["avatar" + avatarIndex];
+        model.renderer.material.mainTexture = (Texture2D)ImageLoader.textures["avatar" + avatarId];
 
         if(!avaible)
             model.renderer.material.shader = Shader.Find("Transparent/Diffuse");       

@@ -14,9 +14,9 @@ public class Shield : Photon.MonoBehaviour
 	{
 		object[] instantiationData = base.photonView.instantiationData;
 		// The first instantiation item is the view ID of the ship to attach to.
-		PhotonView photonView = PhotonView.Find((int)instantiationData[0]);
-		base.transform.position = photonView.transform.position;
-		base.transform.parent = photonView.transform;
+		PhotonView shipView = PhotonView.Find((int)instantiationData[0]);
+		base.transform.position = shipView.transform.position;
+		base.transform.parent = shipView.transform;
 		base.Invoke("RemoveIt", 15f);
 	}
 

@@ -33,8 +33,7 @@ public class ShipControl : MonoBehaviour{
         joystick = GameObject.Find("Single Joystick").GetComponent<Joystick>();
         fireButton = GameObject.Find("fireButton").GetComponent<GUITexture>();        
         fireControl = GetComponent<FireControl>();
-        GameObject go = GameObject.Find("Code_game");
-        gameManager = go.GetComponent<GameManager>();
+        gameManager = GameObject.Find("Code_game").GetComponent<GameManager>();
 
         joystickCtrl = joystick.GetComponent<GUITexture>();
         joystickColor = joystickCtrl.color;
