@@ -224,11 +224,11 @@ public class AIGame : MonoBehaviour {
 			yield return null;
 		}
 		
-		int res = (int)UsageStatistics.wsResponseBuffer[timestamp];
+		int responseCode = (int)UsageStatistics.wsResponseBuffer[timestamp];
 		// Both buffer entries are removed so finished requests do not build up.
 		UsageStatistics.wsResponseBuffer.Remove(timestamp);
 		UsageStatistics.reqCompletedBuffer.Remove(timestamp);
-		switch(res) {
+		switch(responseCode) {
 		case 0:
 			Debug.LogError("General(unknown) error ");
 			wsClient.logRemoteException("updatePlayersScores: General(unknown) error");

@@ -48,14 +48,14 @@ public class AIGenerator {
 			for (int j=1; j<=countBots; j++) {
 				string oneBotDataGroup = RocketCommonUtils.getContentOfTag(oneRankGroup, "bot"+j);
 				
-				PlayerProfile pp = new PlayerProfile();
-				pp.name = RocketCommonUtils.getContentOfTag(oneBotDataGroup, "name");
+				PlayerProfile botProfile = new PlayerProfile();
+				botProfile.name = RocketCommonUtils.getContentOfTag(oneBotDataGroup, "name");
 				// Any missing or non-numeric field makes the Parse calls throw and stops the whole
 				// load.
-				pp.shipId = Int16.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "shipId"));
-				pp.gunId = Int16.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "gunId"));
+				botProfile.shipId = Int16.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "shipId"));
+				botProfile.gunId = Int16.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "gunId"));
 				
-				AIProfile aiProfile = new AIProfile(pp
+				AIProfile aiProfile = new AIProfile(botProfile
 				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "rotationSpeed"), CultureInfo.InvariantCulture)
 				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "shootRateMin"), CultureInfo.InvariantCulture)
 				                                    , float.Parse(RocketCommonUtils.getContentOfTag(oneBotDataGroup, "shootRateMax"), CultureInfo.InvariantCulture)
@@ -95,10 +95,8 @@ public class AIGenerator {
 		AIListForGame = new AIProfile[countBots];
 
 		int aiRank;
-		string xmlRank;
 		for (int i=1; i<=countBots; i++) {
-			xmlRank = RocketCommonUtils.getContentOfTag(oneRankGroup, "bot"+i);
-			aiRank = Int16.Parse(xmlRank);
+			aiRank = Int16.Parse(RocketCommonUtils.getContentOfTag(oneRankGroup, "bot"+i));
 			AIListForGame[i-1] = GetRandomAIFromCollection(aiRank);
 		}
 	}

@@ -24,9 +24,9 @@ public class Alien : MonoBehaviour {
 	}
 
 	void Start () {
-		GameObject codeGameObj = GameObject.Find("Code_game") as GameObject;
-		this.aliensWaves = codeGameObj.GetComponent<AliensWaves>() as AliensWaves;
-		this.gameManager = codeGameObj.GetComponent<GameManager>() as GameManager;
+		GameObject codeGameObj = GameObject.Find("Code_game");
+		this.aliensWaves = codeGameObj.GetComponent<AliensWaves>();
+		this.gameManager = codeGameObj.GetComponent<GameManager>();
 		this.gameManager.addAlien(this.id, this.gameObject);
 	}
 

@@ -18,8 +18,8 @@ public class AliensWaves : MonoBehaviour {
 	public int indent = 30;
 	float worldBorder;
 	Rect wavesInfo;
-	GameObject lm;
-	GUIText lmText;
+	GameObject messageObject;
+	GUIText messageText;
 	private int alienId = 0;
 	public GUIText infoText1;
 	public GUIText infoText2;
@@ -70,8 +70,8 @@ public class AliensWaves : MonoBehaviour {
 		}
 
 		if (PlayerPrefs.HasKey("gamesCount")) {
-			int num = PlayerPrefs.GetInt("gamesCount") + 1;
-			PlayerPrefs.SetInt("gamesCount", num);
+			int gamesCount = PlayerPrefs.GetInt("gamesCount") + 1;
+			PlayerPrefs.SetInt("gamesCount", gamesCount);
 		} else {
 			PlayerPrefs.SetInt("gamesCount", 1);
 		}
@@ -98,7 +98,6 @@ public class AliensWaves : MonoBehaviour {
 			// there.
 			float level = this.asteroidsSpawnPos + waveNum * 50;
 			if (level > 0) level = 0;
-			Vector3 newPosition = new Vector3(asteroid.position.x, level, asteroid.position.z);
 			asteroid.GetComponent<Asteroid>().moveToY(level);
 		}
 		// Big asteroids only start rising from wave 5, already at level 0.
@@ -106,27 +105,26 @@ public class AliensWaves : MonoBehaviour {
 			foreach (Rigidbody asteroid in bigAsteroids) {
 				float level = this.asteroidsSpawnPos + waveNum * 50;
 				if (level > 0) level = 0;
-				Vector3 newPosition = new Vector3(asteroid.position.x, level, asteroid.position.z);
 				asteroid.GetComponent<Asteroid>().moveToY(level);
 			}
 		}
 	}
 
 	void ShowMessage(string message) {
-		this.lm = Instantiate(this.levelMessage) as GameObject;
-		this.lmText = this.lm.GetComponent<GUIText>() as GUIText;
-		this.lmText.alignment = TextAlignment.Center;
-		this.lmText.text = message;
-		iTween.FadeTo(this.lm, 0, 2.5f);
+		this.messageObject = Instantiate(this.levelMessage) as GameObject;
+		this.messageText = this.messageObject.GetComponent<GUIText>();
+		this.messageText.alignment = TextAlignment.Center;
+		this.messageText.text = message;
+		iTween.FadeTo(this.messageObject, 0, 2.5f);
 		Invoke("DestroyMessage", 2.5f);
 	}
 
 	void DestroyMessage() {
-		Destroy(this.lm);
+		Destroy(this.messageObject);
 	}
 	
 	void AnimateMessage(float fontSize) {
-		this.lmText.fontSize = (int)fontSize;
+		this.messageText.fontSize = (int)fontSize;
 	}
 
 	IEnumerator alienLauncher() {
@@ -202,9 +200,9 @@ public class AliensWaves : MonoBehaviour {
 		runawayCount++;
 		// The wave ends once every alien is intercepted or lost; more than half lost repeats the
 		// wave, so 3 of 5 lost fails and 2 of 5 passes.
-		float failCons = (float)this.runawayCount / (float)this.aliensInWave;
+		float runawayShare = (float)this.runawayCount / (float)this.aliensInWave;
 		if (this.runawayCount + this.interceptedCount == this.aliensInWave) {
-			if (failCons > 0.5f) {
+			if (runawayShare > 0.5f) {
 				this.restartLevel();
 			} else {
 				this.endLevel();
@@ -214,9 +212,9 @@ public class AliensWaves : MonoBehaviour {
 
 	public void alienIntercept() {
 		interceptedCount++;
-		float failCons = (float)this.runawayCount / (float)this.aliensInWave;
+		float runawayShare = (float)this.runawayCount / (float)this.aliensInWave;
 		if (this.runawayCount + this.interceptedCount == this.aliensInWave) {
-			if (failCons > 0.5f) {
+			if (runawayShare > 0.5f) {
 				this.restartLevel();
 			} else {
 				this.endLevel();

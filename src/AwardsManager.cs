@@ -17,9 +17,9 @@ public class AwardsManager : MonoBehaviour {
 	/// Starts the request; Loaded runs from the dispatcher callback when the coroutine finishes.
 	/// </summary>
 	public static void Load(){
-		Dispatcher _myWSHDispatcher = new Dispatcher();
-		_myWSHDispatcher.wscHandler=Loaded;
-		Coroutiner.StartCoroutine(WSController.Instance.Awards(_myWSHDispatcher));
+		Dispatcher dispatcher = new Dispatcher();
+		dispatcher.wscHandler=Loaded;
+		Coroutiner.StartCoroutine(WSController.Instance.Awards(dispatcher));
 	}	
 	
 	private static void Loaded(bool result, string message, string xml){		
@@ -43,23 +43,22 @@ public class AwardsManager : MonoBehaviour {
 	
 	private static void Init(string xml){
 		
-		xml=RocketCommonUtils.getContentOfTag(xml, "challengesawards") as string;
+		xml=RocketCommonUtils.getContentOfTag(xml, "challengesawards");
 		
 		if(xml!="no_awards_data_for_player"){
 			// Parsed as Int16, so a count above 32767 or a non-numeric tag throws.
-			int numOfChallengesAwards = System.Int16.Parse(RocketCommonUtils.getContentOfTag(xml, "numofawards") as string);
-			xml=RocketCommonUtils.getContentOfTag(xml, "awards") as string;
+			int numOfChallengesAwards = System.Int16.Parse(RocketCommonUtils.getContentOfTag(xml, "numofawards"));
+			xml=RocketCommonUtils.getContentOfTag(xml, "awards");
 			// Sized for both parts, e.g. 3 awards and 2 achievements give 5 slots, achievements at
 			// 3 and 4.
 			list = new AwardItem[numOfChallengesAwards+achievementsCount];
 			for(int i=0; i<numOfChallengesAwards; i++){
-				string idStr="awards"+i;
-				string itemStr = RocketCommonUtils.getContentOfTag(xml, idStr) as string;
+				string itemStr = RocketCommonUtils.getContentOfTag(xml, "awards"+i);
 				// A missing award tag leaves its slot null.
 				if(itemStr!=null){
-					int id = System.Int16.Parse(RocketCommonUtils.getContentOfTag(itemStr, "id") as string);
-					string date = RocketCommonUtils.getContentOfTag(itemStr, "date") as string;
-					int scores = System.Int16.Parse(RocketCommonUtils.getContentOfTag(itemStr, "scores") as string);
+					int id = System.Int16.Parse(RocketCommonUtils.getContentOfTag(itemStr, "id"));
+					string date = RocketCommonUtils.getContentOfTag(itemStr, "date");
+					int scores = System.Int16.Parse(RocketCommonUtils.getContentOfTag(itemStr, "scores"));
 					AwardItem item = new AwardItem(id, date, scores);
 					list[i]=item;
 					ImageLoader.LoadImage(item.achievementItemVal.iconVal, "achievements"+item.achievementItemVal.idVal); 

@@ -10,8 +10,8 @@ public class Coroutiner
 	public static Coroutine StartCoroutine(IEnumerator iterationResult)
 	{
 		GameObject coroutinerObj = new GameObject("Coroutiner");
-        CoroutinerInstance component = coroutinerObj.AddComponent(typeof(CoroutinerInstance)) as CoroutinerInstance;
-		return component.ProcessWork(iterationResult);
+        CoroutinerInstance host = coroutinerObj.AddComponent(typeof(CoroutinerInstance)) as CoroutinerInstance;
+		return host.ProcessWork(iterationResult);
 	}
 }
 

@@ -242,9 +242,7 @@ public class EnableScript : Photon.MonoBehaviour
 	public void endGame()
 	{	
 
-		GameObject fr = GameObject.Find("FragmentRoot");
-
-		Destroy(fr);
+		Destroy(GameObject.Find("FragmentRoot"));
 
 		Renderer[] levelRenderers = levelEdges.GetComponentsInChildren<Renderer>();
 		foreach (Renderer levelRenderer in levelRenderers)
@@ -403,9 +401,7 @@ public class EnableScript : Photon.MonoBehaviour
 		
 		mainCamera.transform.position = new Vector3(0f, 70f, 0f);
 
-		WSInvoker wsI = new WSInvoker();
-
-		wsI.saveGameUsageStatistics(PlayerController.myProfile.name, PlayerController.securityCode, PlayerPrefs.GetString("appId"),
+		new WSInvoker().saveGameUsageStatistics(PlayerController.myProfile.name, PlayerController.securityCode, PlayerPrefs.GetString("appId"),
 			TechStat.gameTime(), UsageStatistics.averExecTime, UsageStatistics.maxCallTimeVal, UsageStatistics.minCallTimeVal,
 			TechStat.avgPingVal, TechStat.maxPingVal, TechStat.minPingVal,
 			TechStat.avgFpsVal, TechStat.maxFpsVal, TechStat.minFpsVal, gameModeForUsageStatistics);
@@ -418,8 +414,7 @@ public class EnableScript : Photon.MonoBehaviour
 	{
 		endGame();
 		MenuManager.GoToMenu(22);
-		WSInvoker wsInv = new WSInvoker();
-		wsInv.logRemoteException("Break game! avgPingVal:"+TechStat.avgPingVal+" TechStat.avgFpsVal:"+TechStat.avgFpsVal);
+		new WSInvoker().logRemoteException("Break game! avgPingVal:"+TechStat.avgPingVal+" TechStat.avgFpsVal:"+TechStat.avgFpsVal);
 		Debug.Log("breakGame");
 	}
 	

@@ -8,19 +8,19 @@ public class ExplosionShockwaveEffect : MonoBehaviour {
 	public Vector3 size = new Vector3(2, 2, 2);
 	
 	
-	private Hashtable ht_shockwaveEffect;
+	private Hashtable tweenArgs;
 	
 	
 	// Use this for initialization
 	void Start () {
 		
-		ht_shockwaveEffect = new Hashtable();
-		ht_shockwaveEffect.Add("amount", size);
-		ht_shockwaveEffect.Add("time", time);
-		ht_shockwaveEffect.Add("oncomplete", "DestroyShockwaveEffect");
-		ht_shockwaveEffect.Add("easetype", iTween.EaseType.linear);
+		tweenArgs = new Hashtable();
+		tweenArgs.Add("amount", size);
+		tweenArgs.Add("time", time);
+		tweenArgs.Add("oncomplete", "DestroyShockwaveEffect");
+		tweenArgs.Add("easetype", iTween.EaseType.linear);
 		
-		iTween.ScaleAdd(gameObject, ht_shockwaveEffect);
+		iTween.ScaleAdd(gameObject, tweenArgs);
 		
 	}
 	

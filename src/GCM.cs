@@ -13,8 +13,8 @@ public class GCM {
 	/// </summary>
 	public static void Initialize (string playerName, string playerEmail, string hostGcmReg)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		currentActivity = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		AndroidJavaClass unityPlayerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject> ("currentActivity");
 		
 		pluginGCM = new AndroidJavaClass (CLASS_NAME);
 		pluginGCM.CallStatic ("initialize", currentActivity, playerName, playerEmail, hostGcmReg);

@@ -40,19 +40,19 @@ public class GunFire : MonoBehaviour {
 		if(!PlayerController.offlineMode){
 			PhotonNetwork.Instantiate(projectileName, transform.position, transform.rotation, 0, objs);
 		}else{
-			GameObject go = Instantiate(projectile, transform.position, transform.rotation) as GameObject;
+			GameObject newProjectile = Instantiate(projectile, transform.position, transform.rotation) as GameObject;
 			switch(gunId){
 			case 201:
 				beamStarter();
-				go.GetComponent<Beam>().StartSetup(ship);
+				newProjectile.GetComponent<Beam>().StartSetup(ship);
 				break;
 			case 202:
 				massDriver();
-				go.GetComponent<MassDriverProjectile>().StartSetup(ship);
+				newProjectile.GetComponent<MassDriverProjectile>().StartSetup(ship);
 				break;
 			case 203:
 				plasmaCanon();
-				go.GetComponent<PlasmaCanonProjectile>().StartSetup(ship);
+				newProjectile.GetComponent<PlasmaCanonProjectile>().StartSetup(ship);
 				break;
 			default:
 				break;
@@ -61,25 +61,25 @@ public class GunFire : MonoBehaviour {
 	}
 
 	public void beamStarter() {
-		ParticleEmitter[] pe = gameObject.GetComponentsInChildren<ParticleEmitter>();
-		foreach(var p in pe){
-			p.Emit();
+		ParticleEmitter[] emitters = gameObject.GetComponentsInChildren<ParticleEmitter>();
+		foreach(var emitter in emitters){
+			emitter.Emit();
 		}
 		audio.Play();
 	}
 
 	public void massDriver() {
-		ParticleEmitter[] pe = gameObject.GetComponentsInChildren<ParticleEmitter>();
-		foreach(var p in pe){
-			p.Emit();
+		ParticleEmitter[] emitters = gameObject.GetComponentsInChildren<ParticleEmitter>();
+		foreach(var emitter in emitters){
+			emitter.Emit();
 		}
 		audio.Play();
 	}
 
 	public void plasmaCanon() {
-		ParticleEmitter[] pe = gameObject.GetComponentsInChildren<ParticleEmitter>();
-		foreach(var p in pe){
-			p.Emit();
+		ParticleEmitter[] emitters = gameObject.GetComponentsInChildren<ParticleEmitter>();
+		foreach(var emitter in emitters){
+			emitter.Emit();
 		}
 		audio.Play();
 	}

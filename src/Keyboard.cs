@@ -19,7 +19,7 @@ public class Keyboard : MonoBehaviour {
 	private Rect[] charPositions;
 	private Rect keyboardImageRect;
 	
-	private string text;
+	private string inputText;
 	private string message;
 	
 	private Dispatcher dispatcher;
@@ -60,20 +60,20 @@ public class Keyboard : MonoBehaviour {
 
 		GUI.skin = CustomGUISkin;
 
-		int charCount = 0;
+		int charIndex = 0;
 		for (int row = 0; row < 4; row++) {
 			for (int col = 0; col < 11; col++) {
-				if(GUI.Button (new Rect (keyboardImageRect.x + col * (buttonWidth + buttonMargin), keyboardImageRect.y + row * (buttonHeight + buttonMargin), buttonWidth, buttonHeight), characters [charCount]).Play(buttonClip)){
+				if(GUI.Button (new Rect (keyboardImageRect.x + col * (buttonWidth + buttonMargin), keyboardImageRect.y + row * (buttonHeight + buttonMargin), buttonWidth, buttonHeight), characters [charIndex]).Play(buttonClip)){
 					// "<" deletes the last character; an empty or null text is left unchanged.
-					if (characters [charCount] == "<") {
-						if (!string.IsNullOrEmpty (text)) {
-							text = text.Substring (0, text.Length - 1);
+					if (characters [charIndex] == "<") {
+						if (!string.IsNullOrEmpty (inputText)) {
+							inputText = inputText.Substring (0, inputText.Length - 1);
 						}
 					} else {
-						text += characters [charCount];
+						inputText += characters [charIndex];
 					}
 				}
-				charCount ++;
+				charIndex ++;
 			}
 		}
 
@@ -81,7 +81,7 @@ public class Keyboard : MonoBehaviour {
 		GUILayout.Space (5);
 
 		GUILayout.Label (message);
-		GUILayout.Label (text, blueGUIStyle);
+		GUILayout.Label (inputText, blueGUIStyle);
 		
 		if(Screen.width > 480){
 			// This gap pushes the OK and Cancel buttons below the key grid drawn at y 80 with
@@ -92,7 +92,7 @@ public class Keyboard : MonoBehaviour {
 		}
 		if (GUILayout.Button ("OK").Play(buttonClip)) {
 			// dispatcher is set only by init, so the keyboard must be opened through init.
-			dispatcher.keyboardHandler(text);
+			dispatcher.keyboardHandler(inputText);
 			this.enabled = false;
 		}
 		if (GUILayout.Button ("Cancel").Play(buttonClip)) {
@@ -103,9 +103,9 @@ public class Keyboard : MonoBehaviour {
 		GUILayout.EndArea ();
 	}
 
-	public void init (string message, string text, Dispatcher dispatcher) {
+	public void init (string message, string inputText, Dispatcher dispatcher) {
 		this.message = message;
-		this.text = text;
+		this.inputText = inputText;
 		this.dispatcher = dispatcher;
 		this.enabled = true;
 	}

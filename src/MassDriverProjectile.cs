@@ -25,15 +25,14 @@ public class MassDriverProjectile : Photon.MonoBehaviour
     private void OnPhotonInstantiate(PhotonMessageInfo info)
     {
         // Get Instantiate data first.
-        object[] objs = photonView.instantiationData;
-        int temp = (int)objs[0];
-        GameObject go = PhotonView.Find(temp).gameObject;
-        FireControl shipFireControl = go.GetComponent<FireControl>();
+        int shipViewId = (int)photonView.instantiationData[0];
+        GameObject shipObject = PhotonView.Find(shipViewId).gameObject;
+        FireControl shipFireControl = shipObject.GetComponent<FireControl>();
         // This plays the muzzle effect on each client, using the firing ship's active gun.
         shipFireControl.activeGun.massDriver();
 
-        itemTransform.position = go.transform.position;
-        StartSetup(go);
+        itemTransform.position = shipObject.transform.position;
+        StartSetup(shipObject);
     }
 
     public void StartSetup(GameObject shipGo)

@@ -351,45 +351,45 @@ public class MenuManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Records ms -&gt; menuStatus as the back target only for normal screen-to-screen moves.
+	/// Records ms -&gt; previousStatus as the back target only for normal screen-to-screen moves.
 	/// Loading screens, modal screens (11, 12, 18, 20-26) and the listed pairs are left out so back
 	/// skips them. Screen 5 never gets a new back target, which keeps its fixed 5 -&gt; 21 entry
 	/// from Start.
 	/// </summary>
-	private static void SetMenuBackStatus(int ms, int menuStatus) {
+	private static void SetMenuBackStatus(int ms, int previousStatus) {
 		if (
-		menuStatus != ms
-		&& menuStatus != 1 && menuStatus != 0 && menuStatus != 2 && menuStatus != 29
-		&& (menuStatus != 33 || (menuStatus == 33 && ms == 14) || (menuStatus == 33 && ms == 34))
-		&& (menuStatus != 13 || ms != 31)
-		&& (menuStatus != 28 || ms != 8)
-		&& (menuStatus != 28 || ms != 9)
-		&& (menuStatus != 28 || ms != 8)
-		&& (menuStatus != 28 || ms != 10)
-		&& (menuStatus != 7 || ms != 5)
-		&& (menuStatus != 8 || ms != 7)
-		&& (menuStatus != 9 || ms != 7)
-		&& (menuStatus != 10 || ms != 7)
-		&& menuStatus != 11 && menuStatus != 12 && menuStatus != 18 && menuStatus != 20 && menuStatus != 22 && menuStatus != 23 && menuStatus != 24 && menuStatus != 25 && menuStatus != 26 && menuStatus != 21
-		&& (menuStatus != 14 || (menuStatus == 14 && (ms == 23 || ms == 29)))
-		&& (menuStatus != 34 || (menuStatus == 34 && (ms == 23 || ms == 29)))
+		previousStatus != ms
+		&& previousStatus != 1 && previousStatus != 0 && previousStatus != 2 && previousStatus != 29
+		&& (previousStatus != 33 || (previousStatus == 33 && ms == 14) || (previousStatus == 33 && ms == 34))
+		&& (previousStatus != 13 || ms != 31)
+		&& (previousStatus != 28 || ms != 8)
+		&& (previousStatus != 28 || ms != 9)
+		&& (previousStatus != 28 || ms != 8)
+		&& (previousStatus != 28 || ms != 10)
+		&& (previousStatus != 7 || ms != 5)
+		&& (previousStatus != 8 || ms != 7)
+		&& (previousStatus != 9 || ms != 7)
+		&& (previousStatus != 10 || ms != 7)
+		&& previousStatus != 11 && previousStatus != 12 && previousStatus != 18 && previousStatus != 20 && previousStatus != 22 && previousStatus != 23 && previousStatus != 24 && previousStatus != 25 && previousStatus != 26 && previousStatus != 21
+		&& (previousStatus != 14 || (previousStatus == 14 && (ms == 23 || ms == 29)))
+		&& (previousStatus != 34 || (previousStatus == 34 && (ms == 23 || ms == 29)))
 	    && ms != 5
 		) {
 			// Overwrites on revisit so back always follows the latest path into ms.
 			if (!backStatus.ContainsKey(ms))
-				backStatus.Add(ms, menuStatus);
+				backStatus.Add(ms, previousStatus);
 			else
-				backStatus[ms] = menuStatus;
+				backStatus[ms] = previousStatus;
 		} else {
 			// When leaving a loading screen, the back target comes from the screen that was shown
 			// before loading; the recursion follows the loading screen's own entry.
-			if (menuStatus == 1 || menuStatus == 0 || menuStatus == 2) {
-				if (menuStatus != ms) {
+			if (previousStatus == 1 || previousStatus == 0 || previousStatus == 2) {
+				if (previousStatus != ms) {
 					// Entering game over (15) from the battle room screen (30) keeps no back entry
 					// through loading.
-					if (!object.Equals(backStatus[menuStatus], 30) || ms != 15) {
-						if (backStatus.ContainsKey(menuStatus)) 
-							SetMenuBackStatus(ms, (int)backStatus[menuStatus]);
+					if (!object.Equals(backStatus[previousStatus], 30) || ms != 15) {
+						if (backStatus.ContainsKey(previousStatus)) 
+							SetMenuBackStatus(ms, (int)backStatus[previousStatus]);
 					}
 				}
 			}

@@ -25,14 +25,13 @@ public class PlasmaCanonProjectile : Photon.MonoBehaviour {
     private void OnPhotonInstantiate(PhotonMessageInfo info)
     {
         // Get Instantiate data first.
-        object[] objs = photonView.instantiationData;
-        int temp = (int)objs[0];
-        GameObject go = PhotonView.Find(temp).gameObject;
-        FireControl shipFireControl = go.GetComponent<FireControl>();
+        int shipViewId = (int)photonView.instantiationData[0];
+        GameObject shipObject = PhotonView.Find(shipViewId).gameObject;
+        FireControl shipFireControl = shipObject.GetComponent<FireControl>();
         shipFireControl.activeGun.plasmaCanon();
 
-        itemTransform.position = go.transform.position;
-        StartSetup(go);
+        itemTransform.position = shipObject.transform.position;
+        StartSetup(shipObject);
     }
 
     public void StartSetup(GameObject shipGo)
@@ -135,9 +134,9 @@ public class PlasmaCanonProjectile : Photon.MonoBehaviour {
                 }
                 else if(PlayerController.offlineMode)
                 {
-                    string player = collider.GetComponent<Ship>().profile.name;
+                    string hitPlayerName = collider.GetComponent<Ship>().profile.name;
                     // The name check skips the ship that fired the shot.
-                    if (playerName != player)
+                    if (playerName != hitPlayerName)
                     {
 						if(ship != null){
 							ship.GetComponent<FireControl>().hits++;
@@ -152,8 +151,8 @@ public class PlasmaCanonProjectile : Photon.MonoBehaviour {
             }
             else if (collider.tag == "AI")
             {
-                string player = collider.GetComponent<Ship>().profile.name;
-                if (playerName != player)
+                string hitPlayerName = collider.GetComponent<Ship>().profile.name;
+                if (playerName != hitPlayerName)
                 {
                     collider.GetComponent<AI>().Hit(playerName);
                 }

@@ -141,11 +141,9 @@ public class PlayerProfile
 				purchased = StrToArray(purchasedList);
 			}
 			
-			string levels = RocketCommonUtils.getContentOfTag(xmlData, "singleplayerlevels");
-			ParseLevels(levels);
+			ParseLevels(RocketCommonUtils.getContentOfTag(xmlData, "singleplayerlevels"));
 			
-			string achievementsList = RocketCommonUtils.getContentOfTag(xmlData, "achievements");
-			ParseAchievements(achievementsList);
+			ParseAchievements(RocketCommonUtils.getContentOfTag(xmlData, "achievements"));
 			
 			avatarId = Int16.Parse(RocketCommonUtils.getContentOfTag(xmlData, "avatar"));
 			
@@ -186,8 +184,7 @@ public class PlayerProfile
 				
 				for (int i=0; i<numOfAwards; i++)
 				{
-					string tagName = "awards"+i;
-					string award = RocketCommonUtils.getContentOfTag(awards, tagName);
+					string award = RocketCommonUtils.getContentOfTag(awards, "awards"+i);
 					// A missing award tag leaves a null slot in the array.
 					if (award != null)
 					{
@@ -241,10 +238,10 @@ public class PlayerProfile
 	/// <summary>
 	/// Expects ids separated by ';'; an empty string or a trailing separator makes int.Parse throw.
 	/// </summary>
-	private int[] StrToArray(string purchasedStr)
+	private int[] StrToArray(string idList)
 	{
-		string[] itemIds = purchasedStr.Split(';');
-		return Array.ConvertAll(itemIds, int.Parse);
+		string[] ids = idList.Split(';');
+		return Array.ConvertAll(ids, int.Parse);
 	}
 	
 	/// <summary>
@@ -252,10 +249,10 @@ public class PlayerProfile
 	/// </summary>
 	public void addPurchase(int itemId)
 	{
-		int[] temp = new int[1+purchased.Length];
-		purchased.CopyTo(temp, 0);
-		temp[purchased.Length] = itemId;
-		purchased = temp;
+		int[] grownPurchases = new int[1+purchased.Length];
+		purchased.CopyTo(grownPurchases, 0);
+		grownPurchases[purchased.Length] = itemId;
+		purchased = grownPurchases;
 	}
 	
 	public void syncPurchases(string purchasedStr)

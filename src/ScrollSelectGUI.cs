@@ -120,14 +120,14 @@ public class ScrollSelectGUI : MonoBehaviour
 		// Waves are 1-based for display and StartTraining, while the result array is 0-based,
 		// hence i - 1.
 		for (int i=1; i<=MenuManager.playerWaveLevelsVal.Length; i++) {
-			int res = MenuManager.playerWaveLevelsVal [i - 1];
+			int waveResult = MenuManager.playerWaveLevelsVal [i - 1];
 			
-			if (SoundExtension.Play (GUILayout.Button ("Wave " + i.ToString () + " (" + res + "%)", GUILayout.ExpandWidth (true)), MenuGUI.bleep)) {
+			if (SoundExtension.Play (GUILayout.Button ("Wave " + i.ToString () + " (" + waveResult + "%)", GUILayout.ExpandWidth (true)), MenuGUI.bleep)) {
 				MenuManager.StartTraining (i);
 			}
 			// The loop stops after the first wave at 0%, so that wave is still offered but no
 			// later ones, which keeps later waves locked until this one has a result.
-			if (res == 0)
+			if (waveResult == 0)
 				break;
 		}
 		GUIDrag.EndScrollView ();

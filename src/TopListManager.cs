@@ -98,8 +98,7 @@ public class TopListManager : MonoBehaviour {
                 topList = new TopListItem[numOfPlayers];
 
                 for (int i = 1; i <= numOfPlayers; i++) {
-                    string entryName = "playerdata" + i;
-                    string entryXML = RocketCommonUtils.getContentOfTag(xml, entryName);
+                    string entryXML = RocketCommonUtils.getContentOfTag(xml, "playerdata" + i);
 
                     if (entryXML != null) {
                         int posChange = 0;

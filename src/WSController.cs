@@ -48,9 +48,7 @@ public sealed class WSController
         result = false;
         message = string.Empty;
         
-        int response = UsageStatistics.intWSResponseBuffer;
-        
-		switch(response)
+		switch(UsageStatistics.intWSResponseBuffer)
 		{
 			case 0:
 				message = "General(unknown) error *";
@@ -206,9 +204,7 @@ public sealed class WSController
         result = false;
         message = string.Empty;
         
-        int response = UsageStatistics.intWSResponseBuffer;
-        
-		switch(response)
+		switch(UsageStatistics.intWSResponseBuffer)
 		{
 			case 0:
 				message = "General(unknown) error *";
@@ -261,9 +257,7 @@ public sealed class WSController
         result = false;
         message = string.Empty;
         
-        int response = UsageStatistics.intWSResponseBuffer;
-        
-		switch(response)
+		switch(UsageStatistics.intWSResponseBuffer)
 		{
 			case 0:
 				message = "General(unknown) error*"; 

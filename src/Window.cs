@@ -21,7 +21,7 @@ public class Window : MonoBehaviour {
 	private Texture achievementImage;
 	
 	void Awake() {
-		buttonClip=menu.GetComponent<MainMenu>().buttonClip;
+		buttonClip=menu.buttonClip;
 		if (PlayerController.isTablet())
 			windowRect=new Rect(40, 80, Screen.width-80, Screen.height-140);
 		else
@@ -52,7 +52,7 @@ public class Window : MonoBehaviour {
 		achievementImage=null;
 		WWW www=new WWW(PlayerController.myProfile.achievementsVal[menu.newAchievementKey].iconVal);
 		yield return www;
-		achievementImage=(Texture)www.texture;
+		achievementImage=www.texture;
 	} // end LoadAchievementImage
 	
 	void OnGUI(){
