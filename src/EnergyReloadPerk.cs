@@ -15,10 +15,10 @@ public class EnergyReloadPerk : MonoBehaviour
 
 	private void Awake()
 	{
-		GameObject gameObject = GameObject.Find("EnergyReloadBtn");
-		if (gameObject != null)
+		GameObject reloadButtonObject = GameObject.Find("EnergyReloadBtn");
+		if (reloadButtonObject != null)
 		{
-			this.button = gameObject.GetComponent<GUITexture>();
+			this.button = reloadButtonObject.GetComponent<GUITexture>();
 			this.buttonColor = this.button.color;
 		}
 		this.fireControl = base.GetComponent<FireControl>();

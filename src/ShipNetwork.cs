@@ -63,8 +63,7 @@ public class ShipNetwork : Photon.MonoBehaviour
         // Only the owning client drives the ship; other clients treat it as remote and let
         // ShipNetworkRigidbody move it.
         local = photonView.isMine;
-        object[] objs = photonView.instantiationData;
-        ship.profile = PlayerController.convertObjArrayToPlayerProfile(objs);
+        ship.profile = PlayerController.convertObjArrayToPlayerProfile(photonView.instantiationData);
         ShipProfile shipProfile = (ShipProfile)RocketConfigParams.shipConfigsList[ship.profile.shipIdVal];
 
         if (shipProfile == null)
